@@ -1,0 +1,93 @@
+using UnityEngine;
+using System.Collections;
+
+[AddComponentMenu("Mesh/Combine Children")]
+public class CombineChildren : MonoBehaviour {
+	
+	public bool generateTriangleStrips = true;
+	
+	// Use this for initialization
+	void Start () {
+		
+		// Get children
+		MeshFilter[] filters = (MeshFilter[]) GetComponentsInChildren(typeof(MeshFilter));
+		// Expresses each child mesh in this object's local space, so the combined mesh sits at
+		// this object's position.
+		Matrix4x4 myTransform = transform.worldToLocalMatrix;
+		Hashtable materialToMesh = new Hashtable();
+        
+		// Combine by material
+		for (int i=0;i<filters.Length;i++)
+		{
+			MeshFilter filter = filters[i];
+            Renderer curRenderer = filters[i].renderer;
+            MeshCombineUtility.MeshInstance instance = new MeshCombineUtility.MeshInstance ();
+            instance.mesh = filter.sharedMesh;			
+			
+			if (curRenderer != null && curRenderer.enabled && instance.mesh != null) {
+                instance.transform = myTransform * filter.transform.localToWorldMatrix;
+				
+	            Material[] materials = curRenderer.sharedMaterials;
+	            for (int m=0;m<materials.Length;m++) {
+	                // Clamps the index for renderers with more materials than submeshes, reusing
+	                // the last submesh.
+	                instance.subMeshIndex = System.Math.Min(m, instance.mesh.subMeshCount - 1);
+					
+					// Groups instances by material so each material ends up as one combined mesh.
+					ArrayList objects = (ArrayList)materialToMesh[materials[m]];
+					if (objects != null)
+					{
+						objects.Add(instance);
+					}
+					else
+					{
+						objects = new ArrayList ();
+						objects.Add(instance);
+						materialToMesh.Add(materials[m], objects);
+					}
+	            }
+			
+				// Hides the source renderer so the combined mesh does not draw on top of it.
+				curRenderer.enabled = false;
+			}
+		}
+		
+		foreach (DictionaryEntry de in materialToMesh)
+		{
+			ArrayList elements = (ArrayList)de.Value;
+			MeshCombineUtility.MeshInstance[] instances = (MeshCombineUtility.MeshInstance[]) elements.ToArray(typeof(MeshCombineUtility.MeshInstance));
+			
+			// We have a maximum of one material, so just attach the mesh to our own game object
+			if (materialToMesh.Count == 1)
+			{
+				// Make sure we have a mesh filter & renderer
+				if (GetComponent(typeof(MeshFilter)) == null)
+					gameObject.AddComponent(typeof(MeshFilter));
+				if (!GetComponent("MeshRenderer"))
+					gameObject.AddComponent("MeshRenderer");
+					
+				MeshFilter filter = (MeshFilter)GetComponent(typeof(MeshFilter));
+				filter.mesh = MeshCombineUtility.Combine(instances, generateTriangleStrips);
+				renderer.material = (Material)de.Key;
+				renderer.enabled = true;
+			}
+			// We have multiple materials to take care of, build one mesh / gameobject for each material
+			// and parent it to this object
+			else
+			{
+				GameObject go = new GameObject("Combined mesh");
+				go.transform.parent = transform;
+				// Identity local transform keeps the child aligned with the vertices already baked
+				// in local space.
+				go.transform.localScale = Vector3.one;
+			    go.transform.localRotation = Quaternion.identity;
+			    go.transform.localPosition = Vector3.zero;
+                go.AddComponent(typeof(MeshFilter));
+                go.AddComponent("MeshRenderer");
+				go.renderer.material = (Material)de.Key;
+				MeshFilter filter = (MeshFilter)go.GetComponent(typeof(MeshFilter));
+				filter.mesh = MeshCombineUtility.Combine(instances, generateTriangleStrips);
+			}	
+		}
+	}
+}
