@@ -47,6 +47,7 @@ public class AdMobAdLauncher : MonoBehaviour {
 	{
 		if(!configs.isFullVersion && isConnected())
 		{
+			AdMobAndroid.createBanner("YOUR_SMART_BANNER_AD_UNIT_ID", AdMobAndroidAd.smartBanner, AdMobAdPlacement.BottomCenter);
 		}
 
 	}

@@ -124,6 +124,7 @@ public class Config : MonoBehaviour {
 		for (int i =1; i <= 5; i++) {
 			result += fullScore[i-1] + " |-| ";
 		}
+		Debug.Log(result);
 	}
 	
 	//expected: score: int, round: String, difficulty: String (easy, normal, insane).
@@ -147,9 +148,9 @@ public class Config : MonoBehaviour {
 			}
 		}
 		
-		// All five slots are filled; the entry equal to the lowest score is replaced, even when
-		// the new score is lower.
-		if(go_to_next) {
+		// All five slots are filled; the entry equal to the lowest score is replaced only when
+		// the new score is greater.
+		if(go_to_next && score > allscores[allscores.Length-1]) {
 			for (int i = 1; i <= 5; i++) {
 				if(!PlayerPrefs.HasKey("Score_" + i)) {
 					PlayerPrefs.SetString("Score_" + (i), scoreString);
@@ -370,9 +371,11 @@ public class Config : MonoBehaviour {
 	
 	public void TestUnlocked() {
 		foreach(DictionaryEntry s in unlockedSheep) {
+			Debug.Log(s.Key + ": " + s.Value);
 		}
 		
 		foreach(DictionaryEntry w in unlockedWolfs) {
+			Debug.Log(w.Key + ": " + w.Value);
 		}		
 	}
 	

@@ -147,11 +147,11 @@ public class CustomConfirmDialog : MonoBehaviour {
         } else if (itemType == UnlockableTypes.types.Wolf) {
             DialogBox.transform.FindChild("ItemLifeBonuslbl").GetComponent<TextMesh>().renderer.enabled = true;
             DialogBox.transform.FindChild("ItemLiveBonus").GetComponent<TextMesh>().renderer.enabled = true;
-            // Wolf rows both read _modifier4; the life bonus is shown with a " + " prefix.
+            // The life bonus (_modifier4) is shown with a " + " prefix; the shots are _modifier3.
             DialogBox.transform.FindChild("ItemLiveBonus").GetComponent<TextMesh>().text = " + " + _modifier4;
             DialogBox.transform.FindChild("ItemShot").GetComponent<TextMesh>().renderer.enabled = true;
             DialogBox.transform.FindChild("ItemShotslbl").GetComponent<TextMesh>().renderer.enabled = true;
-            DialogBox.transform.FindChild("ItemShot").GetComponent<TextMesh>().text = _modifier4;
+            DialogBox.transform.FindChild("ItemShot").GetComponent<TextMesh>().text = _modifier3;
 			//HIDE
             DialogBox.transform.FindChild("ItemWoolLbl").GetComponent<TextMesh>().renderer.enabled = false;
             DialogBox.transform.FindChild("ItemWool").GetComponent<TextMesh>().renderer.enabled = false;

@@ -8,10 +8,8 @@ public class GameOverScreen : MonoBehaviour
 	GameObject restartHitCatcher;
 	GameObject mainHitCatcher;
 
-	/// <summary>
-	/// background is never assigned here, so DoGameOver needs it set elsewhere before being called.
-	/// </summary>
 	void Start () {
+		background = GameObject.Find("backgroundGO").GetComponent<GUITexture>();
         btnMain = GameObject.Find("btnMainGO").GetComponent<GUITexture>();
 		btnRestart = GameObject.Find("btnRestartGO").GetComponent<GUITexture>();
 		restartHitCatcher = GameObject.Find("restartGOHitCatcher");

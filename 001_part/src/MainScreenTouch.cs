@@ -67,8 +67,9 @@ public class MainScreenTouch : MonoBehaviour {
 			}
 			
 			if(hits[i].collider.gameObject.name.Contains("btnCheck")){
-				// isChecked starts false no matter what Config holds. Each tap flips it and then
+				// isChecked is taken from the sound setting Config holds. Each tap flips it and then
 				// pushes the new value to Config.
+				isChecked = GameObject.Find("CameraMainMenu").GetComponent<Config>().sound;
 				if(!isChecked){
 					actions.SetCheckBoxSettingsTexture(true);
 					isChecked = true;

@@ -193,6 +193,7 @@ public class StoreGestureHandler : MonoBehaviour
         dialogBox.DoConfirmMenu(list[0], list[1], list[2], list[3], list[4], itemType, message, false);
         matLoader.LoadStoreDialogBox(true, true);
         SelectedItemName = target.name;
+        SelectedItemPrice = target.transform.FindChild("ItemPrice").GetComponent<TextMesh>().text;
         SelectedItem = target.transform.parent.gameObject;
     }
 
@@ -332,6 +333,7 @@ public class StoreGestureHandler : MonoBehaviour
                 DoBuyItem(SelectedItemName, SelectedItemPrice, SelectedItem);
                 dialogBox.HideConfirmMenu(false);
                 Time.timeScale = 1;
+                break;
             }
             if (hit[i].collider.gameObject.name.Contains("btnCancel"))
             {
@@ -339,6 +341,7 @@ public class StoreGestureHandler : MonoBehaviour
                 matLoader.LoadStoreDialogBox(false, false);
                 dialogBox.HideConfirmMenu(true);
                 Time.timeScale = 1;
+                break;
             }
             if (hit[i].collider.gameObject.name.Contains("btnBack"))
             {

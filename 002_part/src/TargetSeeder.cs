@@ -328,7 +328,7 @@ public class TargetSeeder : MonoBehaviour
             {
                 GameObject.FindWithTag(Anchors[num]).transform.Find("Arvore").transform.Find("A_tronco").transform.Find("grassAnimHolder").renderer.enabled = true;
                 GameObject.FindWithTag(Anchors[num]).transform.Find("Arvore").animation.Play("TreeShake");
-                ((TextureAnimation)(object)GameObject.FindWithTag(Anchors[num]).transform.Find("Arvore").transform.Find("A_tronco").transform.Find("grassAnimHolder").GetComponent(typeof(TextureAnimation))).StartCoroutine(((TextureAnimation)(object)GameObject.FindWithTag(Anchors[num]).transform.Find("Arvore").transform.Find("A_tronco").transform.Find("grassAnimHolder").GetComponent(typeof(TextureAnimation))).PlayByFrame());
+                ((TextureAnimator)GameObject.FindWithTag(Anchors[num]).transform.Find("Arvore").transform.Find("A_tronco").transform.Find("grassAnimHolder").GetComponent(typeof(TextureAnimator))).PlayByFrame();
                 GameObject.FindWithTag(Anchors[num]).transform.Find("Arvore").animation.Play("TreeShake");
                 GameObject.FindWithTag(Anchors[num]).transform.Find("Arvore").animation.Play("TreeShake");
                 yield return new WaitForSeconds(0.1f);

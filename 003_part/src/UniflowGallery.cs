@@ -356,16 +356,16 @@ public class UniflowGallery : MonoBehaviour {
 
   void GetUnlockablesByType() {
     switch (unlockableType) {
-      case UnlockableTypes.types.SHEEP:
+      case UnlockableTypes.types.Sheep:
         photoList = config.unlockedSheep;
         break;
-      case UnlockableTypes.types.WOLFS:
+      case UnlockableTypes.types.Wolf:
         photoList = config.unlockedWolfs;
         break;
-      case UnlockableTypes.types.SHAVER:
+      case UnlockableTypes.types.Shaver:
         photoList = config.unlockedShaver;
         break;
-      case UnlockableTypes.types.AMMO:
+      case UnlockableTypes.types.Ammo:
         photoList = config.unlockedAmmo;
         break;
     }
@@ -517,7 +517,7 @@ public class UniflowGallery : MonoBehaviour {
       HideButton(finalObject, details.Key.ToString());
     }
     string texStringToLoad = string.Empty;
-    if (unlockableType == UnlockableTypes.types.SHEEP || unlockableType == UnlockableTypes.types.WOLFS) {
+    if (unlockableType == UnlockableTypes.types.Sheep || unlockableType == UnlockableTypes.types.Wolf) {
       texStringToLoad = strDetails[5].ToString();
     } else {
       texStringToLoad = strDetails[4].ToString();
@@ -534,7 +534,7 @@ public class UniflowGallery : MonoBehaviour {
     
     finalObject.name = details.Key.ToString();
     switch (unlockableType) {
-      case UnlockableTypes.types.SHEEP:
+      case UnlockableTypes.types.Sheep:
         HideObjectItems(unlockableType, finalObject);
         // Set Name
         nameText = finalObject.transform.FindChild("ItemName").GetComponent<TextMesh>();
@@ -547,7 +547,7 @@ public class UniflowGallery : MonoBehaviour {
         priceText.text = " "+strDetails[1].ToString();
         
       break;
-      case UnlockableTypes.types.WOLFS:
+      case UnlockableTypes.types.Wolf:
         HideObjectItems(unlockableType, finalObject);
         // Set Name
         nameText = finalObject.transform.FindChild("ItemName").GetComponent<TextMesh>();
@@ -563,7 +563,7 @@ public class UniflowGallery : MonoBehaviour {
         woolText.text = "+ "+strDetails[4].ToString();        
 
         break;
-      case UnlockableTypes.types.AMMO:
+      case UnlockableTypes.types.Ammo:
         HideObjectItems(unlockableType, finalObject);
         // Set Name
         nameText = finalObject.transform.FindChild("ItemName").GetComponent<TextMesh>();
@@ -578,7 +578,7 @@ public class UniflowGallery : MonoBehaviour {
         
         break;
 
-      case UnlockableTypes.types.SHAVER:
+      case UnlockableTypes.types.Shaver:
         HideObjectItems(unlockableType, finalObject);
         // Set Name
         nameText = finalObject.transform.FindChild("ItemName").GetComponent<TextMesh>();
@@ -604,7 +604,7 @@ public class UniflowGallery : MonoBehaviour {
     GameObject woolIcon = obj.transform.FindChild("WoolIcon").gameObject;
     TextMesh separatorWool = obj.transform.Find("Separator").GetComponent<TextMesh>();
     TextMesh itemPoints = obj.transform.Find("ItemPoints").GetComponent<TextMesh>();
-    if(itemType == UnlockableTypes.types.SHEEP) {
+    if(itemType == UnlockableTypes.types.Sheep) {
       separatorShot.renderer.enabled = false;
       shotsIcon.renderer.enabled = false;
       itemShot.renderer.enabled = false;
@@ -612,7 +612,7 @@ public class UniflowGallery : MonoBehaviour {
       woolIcon.renderer.enabled = true;
       separatorWool.renderer.enabled = true;
       itemPoints.renderer.enabled = false;
-    } else if(itemType == UnlockableTypes.types.WOLFS) {
+    } else if(itemType == UnlockableTypes.types.Wolf) {
       separatorShot.renderer.enabled = true;
       shotsIcon.renderer.enabled = true;
       itemShot.renderer.enabled = true;
@@ -620,7 +620,7 @@ public class UniflowGallery : MonoBehaviour {
       woolIcon.renderer.enabled = false;
       separatorWool.renderer.enabled = true;
       itemPoints.renderer.enabled = false;
-    } else if (itemType == UnlockableTypes.types.SHAVER) {
+    } else if (itemType == UnlockableTypes.types.Shaver) {
       separatorShot.renderer.enabled = false;
       shotsIcon.renderer.enabled = false;
       itemShot.renderer.enabled = false;
@@ -628,7 +628,7 @@ public class UniflowGallery : MonoBehaviour {
       woolIcon.renderer.enabled = false;
       separatorWool.renderer.enabled = false;
       itemPoints.renderer.enabled = true;
-    } else if (itemType == UnlockableTypes.types.AMMO) {
+    } else if (itemType == UnlockableTypes.types.Ammo) {
       separatorShot.renderer.enabled = false;
       shotsIcon.renderer.enabled = false;
       itemShot.renderer.enabled = false;
