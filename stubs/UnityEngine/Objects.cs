@@ -68,8 +68,8 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
-		public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
-		public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed); }
+		public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c)); }
+		public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type); }
 		public Component[] GetComponentsInChildren(Type type)
 		{
 			List<Component> found = new List<Component>();
@@ -243,8 +243,14 @@ namespace UnityEngine
 
 		public void Rotate(float x, float y, float z) { localRotation = localRotation * Quaternion.Euler(x, y, z); }
 
-		// Direct children by name, inactive ones too.
-		public Transform Find(string name) { return children.FirstOrDefault(c => c.name == name && !c.destroyed); }
+		// A child by name, or by a path of names ("a/b"), inactive ones too.
+		public Transform Find(string name)
+		{
+			Transform found = this;
+			foreach (string part in name.Split('/'))
+				if ((found = found.children.FirstOrDefault(c => c.name == part)) == null) return null;
+			return found;
+		}
 		public Transform FindChild(string name) { return Find(name); }
 	}
 

@@ -1,6 +1,9 @@
+using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using Random = UnityEngine.Random;
+using Object = UnityEngine.Object;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -40,6 +43,23 @@ public abstract class SceneTest
 		Run("tap btnPlay");
 		Run("tap " + button);
 		Wait(3.2f);
+	}
+
+	// Runs frames until the condition holds, at most the given time.
+	protected static void WaitFor(Func<bool> condition, float seconds)
+	{
+		for (float t = 0; t < seconds && !condition(); t += Scene.Frame) Engine.Step(Scene.Frame);
+		Assert.True(condition());
+	}
+
+	// What the game logs while the action runs.
+	protected static string Log(Action action)
+	{
+		System.IO.TextWriter console = Console.Out;
+		System.IO.StringWriter log = new System.IO.StringWriter();
+		Console.SetOut(log);
+		try { action(); } finally { Console.SetOut(console); }
+		return log.ToString();
 	}
 
 	protected static void AssertNoErrors() { Assert.Empty(Engine.errors); }
