@@ -401,9 +401,9 @@ public class UniflowGallery : MonoBehaviour {
     m_rThumbnails = new List<UniflowThumbnail>();
     generatedItems.Clear();
     
-    // Indices passed in start at 1, not 0. Thumbnail positions come from this value, so the first
-    // thumbnail sits one spacing step to the right of the base position.
-    int cont_pos=1;
+    // Indices start at 0, as m_rThumbnails and the scroll offsets count them, so the first
+    // thumbnail sits at the base position.
+    int cont_pos=0;
     foreach(DictionaryEntry dit in photoList) {
       AddThumbnailToGallery(m_rThumbnailPrefab, cont_pos, dit);
       cont_pos++;

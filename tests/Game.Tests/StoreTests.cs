@@ -33,7 +33,15 @@ public class StoreTests : SceneTest
 		UniflowThumbnail selected = thumbs.Single(t => t.selected);
 		Assert.NotSame(thumbs[0], selected);
 		Assert.Equal(280, thumbs[0].transform.localEulerAngles.y, 1);
-		Assert.Equal(83, selected.transform.position.x, 1);
+		Assert.Equal(80, selected.transform.position.x, 1);
+		UniflowGallery gallery = wolves.GetComponent<UniflowGallery>();
+		gallery.SetupThumbnailZoom();
+		Wait(0.5f);
+		Assert.True(gallery.isZoomed && selected.isZoomed);
+		gallery.SetupThumbnailZoom();
+		Wait(0.5f);
+		Assert.False(gallery.isZoomed || selected.isZoomed);
+		Assert.Equal(80, selected.transform.position.x, 1);
 
 		Run("tap btnBack");
 		Assert.True(CameraOn("CameraMainMenu"));
