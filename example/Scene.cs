@@ -136,7 +136,8 @@ public static class Scene
 		Panel("btnMedium", difficulty, 0, 0, -0.1f, 2, 1, true);
 		Panel("btnHard", difficulty, 3, 0, -0.1f, 2, 1, true);
 		foreach (string hud in new[] { "LivesCounter", "GeneralLevelCounter", "RoundCounter", "WoolCounter" })
-			Obj(hud, null, 0.1f, 0.9f, 0, typeof(GUIText), typeof(AudioSource)).tag = "HUD";
+			Obj(hud, null, 0.1f, 0.9f, 0, typeof(GUIText)).tag = "HUD";
+		GameObject.Find("LivesCounter").AddComponent<AudioSource>();
 		GameObject livesIcon = Obj("LivesIcon", null, 0.05f, 0.9f, 0, typeof(GUITexture), typeof(AudioSource));
 		livesIcon.tag = "HUD";
 		livesIcon.GetComponent<GUITexture>().texture = Tex("LivesIcon");

@@ -27,8 +27,7 @@ namespace UnityEngine
 		public static Object Instantiate(Object original) { return Engine.Clone((GameObject)original); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			GameObject copy = Engine.Clone((GameObject)original, go => { go.transform.position = position; go.transform.rotation = rotation; });
-			return copy;
+			return Engine.Clone((GameObject)original, go => { go.transform.position = position; go.transform.rotation = rotation; });
 		}
 		public static void Destroy(Object obj) { Destroy(obj, 0); }
 		public static void Destroy(Object obj, float t) { if (obj) Engine.destroyQueue.Add(new KeyValuePair<float, Object>(Time.time + t, obj)); }
@@ -44,7 +43,6 @@ namespace UnityEngine
 		internal bool activeSelf = true;
 		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object") {}
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -120,9 +118,7 @@ namespace UnityEngine
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public Transform transform { get { return gameObject.transform; } }
 		public Renderer renderer { get { return gameObject.renderer; } }
-		public Camera camera { get { return gameObject.camera; } }
 		public AudioSource audio { get { return gameObject.audio; } }
-		public GUIText guiText { get { return gameObject.guiText; } }
 		public Animation animation { get { return gameObject.animation; } }
 		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
@@ -212,7 +208,6 @@ namespace UnityEngine
 			Vector3 v = Quaternion.Inverse(localRotation) * ((parent == null ? p : parent.InverseTransformPoint(p)) - localPosition);
 			return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		public Vector3 position
