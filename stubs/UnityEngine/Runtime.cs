@@ -3,7 +3,6 @@
 // screen, the platform and input through these and Engine.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
