@@ -88,19 +88,23 @@ public class Config : MonoBehaviour {
 
 	/// <summary>
 	/// Rebuilds fullScore in the order of allscores by matching each stored string's leading
-	/// number, so equal scores map to the same last matching string.
+	/// number; each string is placed once, so equal scores each keep their own string.
 	/// </summary>
 	private void BuildFinalScoreList(){
 		string[] newList = new string[fullScore.Length];
+		bool[] placed = new bool[fullScore.Length];
 		int tmpPos = 0;
 
 		if (newList.Length > 0 && allscores.Length > 0) {
 			foreach (int value in allscores) {
-				foreach (string string_item in fullScore) {
+				for (int i = 0; i < fullScore.Length; i++) {
+					string string_item = fullScore [i];
 					if (string_item != string.Empty) {
 						string[] splitted = string_item.Split ('|');
-						if (int.Parse (splitted [0]) == value) {
+						if (int.Parse (splitted [0]) == value && !placed [i]) {
 							newList [tmpPos] = string_item;
+							placed [i] = true;
+							break;
 						}
 					} else {
 						// An empty slot writes "0" at the current position, but a later matching

@@ -68,12 +68,13 @@ public class MenuTests : SceneTest
 	public void TopFiveKeepsTheGreatestFirstAndALowerScoreOutOnceFull()
 	{
 		Config config = Get<Config>("CameraMainMenu");
-		foreach (int score in new[] { 30, 50, 10, 40, 20 }) config.AddToScoreList(score, "1-1", "Easy");
-		Assert.Equal(new[] { "50|1-1 (Easy)", "40|1-1 (Easy)", "30|1-1 (Easy)", "20|1-1 (Easy)", "10|1-1 (Easy)" }, config.fullScore);
+		foreach (int score in new[] { 30, 50, 10, 40 }) config.AddToScoreList(score, "1-1", "Easy");
+		config.AddToScoreList(30, "2-2", "Medium");
+		Assert.Equal(new[] { "50|1-1 (Easy)", "40|1-1 (Easy)", "30|1-1 (Easy)", "30|2-2 (Medium)", "10|1-1 (Easy)" }, config.fullScore);
 		config.AddToScoreList(5, "1-2", "Hard");
 		Assert.Equal("10|1-1 (Easy)", config.fullScore[4]);
 		config.AddToScoreList(60, "3-3", "Hard");
-		Assert.Equal(new[] { "60|3-3 (Hard)", "50|1-1 (Easy)", "40|1-1 (Easy)", "30|1-1 (Easy)", "20|1-1 (Easy)" }, config.fullScore);
+		Assert.Equal(new[] { "60|3-3 (Hard)", "50|1-1 (Easy)", "40|1-1 (Easy)", "30|1-1 (Easy)", "30|2-2 (Medium)" }, config.fullScore);
 	}
 
 	[Fact]

@@ -184,7 +184,7 @@ public class PlayTests : SceneTest
 		Run("tap btnMainGO");
 		Assert.True(CameraOn("CameraMainMenu"));
 		Run("tap btnScores");
-		Assert.Matches(@"^100 WOOL  ROUND: \d-\d \(Medium\)\n\n0\n\n", Text("ScoreList"));
+		Assert.Matches(@"^100 WOOL  ROUND: \d-\d \(Medium\)\n\n0 WOOL  ROUND: \d-\d \(Medium\)\n\n0\n\n", Text("ScoreList"));
 		AssertNoErrors();
 	}
 }
