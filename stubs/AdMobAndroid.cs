@@ -8,10 +8,7 @@ public static class AdMobAndroid
 {
 	public static event Action interstitialReceivedEvent;
 
-	public static string[] testDevices;
-	public static string publisherId;
 	public static bool initialised;
-	public static string bannerUnitId;
 	public static AdMobAndroidAd bannerSize;
 	public static AdMobAdPlacement bannerPlacement;
 	public static bool bannerShown;
@@ -20,20 +17,17 @@ public static class AdMobAndroid
 
 	public static void setTestDevices(string[] devices)
 	{
-		testDevices = devices;
 		Debug.Log("AdMob: test devices " + string.Join(", ", devices));
 	}
 
 	public static void init(string publisher)
 	{
-		publisherId = publisher;
 		initialised = true;
 		Debug.Log("AdMob: init " + publisher);
 	}
 
 	public static void createBanner(string unitId, AdMobAndroidAd size, AdMobAdPlacement placement)
 	{
-		bannerUnitId = unitId;
 		bannerSize = size;
 		bannerPlacement = placement;
 		bannerShown = true;

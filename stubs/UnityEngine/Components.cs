@@ -19,14 +19,13 @@ namespace UnityEngine
 		public Texture GetTexture(string propertyName) { return mainTexture; }
 	}
 
+	// One submesh: the scripts never make more.
 	public class Mesh : Object
 	{
 		public Vector3[] vertices = new Vector3[0];
-		List<int[]> submeshes = new List<int[]> { new int[0] };
-		public int subMeshCount { get { return submeshes.Count; } set { while (submeshes.Count < value) submeshes.Add(new int[0]); } }
-		public int[] triangles { get { return submeshes.SelectMany(s => s).ToArray(); } set { submeshes = new List<int[]> { value }; } }
-		public int[] GetTriangles(int submesh) { return submeshes[submesh]; }
-		public void SetTriangles(int[] triangles, int submesh) { subMeshCount = submesh + 1; submeshes[submesh] = triangles; }
+		public int[] triangles = new int[0];
+		public int subMeshCount { get { return 1; } }
+		public int[] GetTriangles(int submesh) { return triangles; }
 	}
 
 	public class MeshFilter : Component
@@ -58,7 +57,7 @@ namespace UnityEngine
 			{
 				Vector3 e = Vector3.zero;
 				foreach (Vector3 axis in Collider.Axes(transform)) e = e + new Vector3(Mathf.Abs(axis.x), Mathf.Abs(axis.y), Mathf.Abs(axis.z));
-				return new Bounds(transform.position, e);
+				return new Bounds { extents = e * 0.5f };
 			}
 		}
 	}
@@ -100,9 +99,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public float distance;
-		public Vector3 point;
-		public Transform transform { get { return collider.transform; } }
 		public Rigidbody rigidbody { get { return collider.rigidbody; } }
 	}
 
@@ -111,13 +107,13 @@ namespace UnityEngine
 		// Nearest first.
 		public static RaycastHit[] RaycastAll(Ray ray)
 		{
-			List<RaycastHit> hits = new List<RaycastHit>();
+			List<KeyValuePair<float, Collider>> hits = new List<KeyValuePair<float, Collider>>();
 			foreach (Collider c in Engine.objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components).OfType<Collider>())
 			{
 				float d;
-				if (c.Intersect(ray, out d)) hits.Add(new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) });
+				if (c.Intersect(ray, out d)) hits.Add(new KeyValuePair<float, Collider>(d, c));
 			}
-			return hits.OrderBy(h => h.distance).ToArray();
+			return hits.OrderBy(h => h.Key).Select(h => new RaycastHit { collider = h.Value }).ToArray();
 		}
 		public static bool Raycast(Ray ray, out RaycastHit hit)
 		{
@@ -187,10 +183,9 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1;
 		public bool isPlaying;
-		public AudioClip lastOneShot;
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
+		public void PlayOneShot(AudioClip clip) {}
 	}
 
 	public class GUIText : Behaviour
@@ -238,8 +233,7 @@ namespace UnityEngine
 		public bool isKinematic;
 		public bool useGravity = true;
 		public bool freezeRotation;
-		public bool sleeping;
-		public void WakeUp() { sleeping = false; }
+		public void WakeUp() {}
 	}
 
 	// Draws nothing.
