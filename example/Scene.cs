@@ -58,11 +58,13 @@ public static class Scene
 		return go;
 	}
 
-	// A background filling its camera's view once ElementScaler has scaled it.
+	// A background filling its camera's view once ElementScaler has scaled it; MaterialLoader gives
+	// it its texture while its screen is shown.
 	static GameObject Background(string name, float x)
 	{
 		GameObject go = Panel(name, null, x, 0, 5, 5, 5, false);
 		go.tag = "Background";
+		go.renderer.material.mainTexture = null;
 		return go;
 	}
 

@@ -99,7 +99,7 @@ public class ComponentTests : SceneTest
 			Camera2D();
 			Make("FingerGestures", typeof(FingerGestures), typeof(DragAndDropDefaultGestures));
 			Make("Trail", typeof(MeshRenderer)).transform.position = new Vector3(0, 0, 5);
-			Make("Cube", typeof(BoxCollider));
+			Make("Cube", typeof(BoxCollider)).transform.position = new Vector3(1, 0, 0);
 			Make("WoolParticleEmmiter", typeof(ParticleSystem));
 			box = Make("Box", typeof(DrangAndDropWToolBox), typeof(BoxCollider));
 			box.transform.position = new Vector3(0, 3, 0);
@@ -116,7 +116,7 @@ public class ComponentTests : SceneTest
 		Assert.DoesNotContain("\n2\n", log.Replace("\r", ""));
 		Assert.Contains("Exited Cube!\n1\n", log.Replace("\r", ""));
 		Assert.Contains("Stopped Tracking", log);
-		Assert.Equal(Vector3.zero, Find("WoolParticleEmmiter").transform.position);
+		Assert.Equal(new Vector3(1, 0, 0), Find("WoolParticleEmmiter").transform.position);
 		Assert.False(Find("Trail").renderer.enabled);
 		Assert.Equal(5, Find("Trail").transform.position.z, 3);
 

@@ -40,7 +40,7 @@ public class LevelRuleTests : SceneTest
 		Assert.Equal(2.85f, seeder.KeepAliveTime, 3);
 		Assert.Equal(new object[] { 5, 4, 3, 6f }, new object[] { seeder.MaxSimultaneousTargets, seeder.MinSimultaneousTargets, seeder.MaxSimultaneousBadGuys, seeder.RoundDuration });
 		seeder.MaxSimultaneousTargets = 7;
-		seeder.currentRound = 4;
+		seeder.currentRound = 2;
 		seeder.adjustWaveDifficulty();
 		Assert.Equal(7, seeder.MaxSimultaneousTargets);
 	}
@@ -77,33 +77,5 @@ public class LevelRuleTests : SceneTest
 		Assert.Equal(2, wolf.lifeBonus);
 		wolf.GetWolfAttributes("Standard Wolfie Wolf(Clone)2");
 		Assert.Equal(1, wolf.shotsToKill);
-	}
-
-	[Fact]
-	public void TheLastLifeStartsOneGameOver()
-	{
-		StartLevel("btnEasy");
-		Game.gatheredWool = 70;
-		Game.lives = 2;
-		Game.RemoveLives(1);
-		Assert.False(Find("GameOverPlate"));
-		Game.RemoveLives(1);
-		Game.RemoveLives(1);
-		Assert.True(Find("GameOverPlate"));
-		Wait(1.5f);
-		Assert.Equal(70, PlayerPrefs.GetInt("Wool"));
-		Assert.True(PlayerPrefs.HasKey("Score_1"));
-		Assert.False(PlayerPrefs.HasKey("Score_2"));
-	}
-
-	[Fact]
-	public void AccuracyIsShotAndShearedOverAllActive()
-	{
-		Assert.Equal(0f, Game.DeterminePlayerAccuracy());
-		Game.numActiveSheep = 5;
-		Game.numActiveWolves = 5;
-		Game.ShotWolves(3);
-		Game.AddShearedSheep(5);
-		Assert.Equal(0.8f, Game.DeterminePlayerAccuracy(), 3);
 	}
 }

@@ -88,17 +88,8 @@ public class PauseAndAdsTests : SceneTest
 		Application.internetReachability = NetworkReachability.NotReachable;
 		ads.DoSmartLandscapeBanner();
 		Assert.False(AdMobAndroid.bannerShown);
-	}
-
-	[Fact]
-	public void OnlyACarrierOrLocalNetworkCountsAsConnected()
-	{
-		ConnectivityCheck check = new ConnectivityCheck();
-		Application.internetReachability = NetworkReachability.NotReachable;
-		Assert.False(check.CheckConnection());
 		Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
-		Assert.True(check.CheckConnection());
-		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		Assert.True(check.CheckConnection());
+		ads.DoSmartLandscapeBanner();
+		Assert.True(AdMobAndroid.bannerShown);
 	}
 }

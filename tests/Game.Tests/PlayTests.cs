@@ -64,18 +64,23 @@ public class PlayTests : SceneTest
 		AssertNoErrors();
 	}
 
+	// A Camo Wolf takes 4 shots less the Used Buckshot's 2, and its kill gives a life.
 	static void AssertShot(string command)
 	{
-		WaitFor(() => Creatures("Standard Wolfie").Any(w => Find("shots_" + w.name)), 20);
-		GameObject wolf = Creatures("Standard Wolfie").First(w => Find("shots_" + w.name));
+		WaitFor(() => Creatures("Camo").Any(w => Find("shots_" + w.name)), 40);
+		GameObject wolf = Creatures("Camo").First(w => Find("shots_" + w.name));
 		string counter = "shots_" + wolf.name;
+		Assert.Equal("2", Text(counter));
+		Run(command + " " + wolf.name);
 		Assert.Equal("1", Text(counter));
+		Wait(0.5f);
 		float x = Camera.main.WorldToScreenPoint(wolf.transform.position).x;
-		int shot = Game.shotWolves;
+		int shot = Game.shotWolves, lives = Game.lives;
 		Run(command + " " + wolf.name);
 		Assert.False(wolf);
 		Assert.Null(Find(counter));
 		Assert.Equal(shot + 1, Game.shotWolves);
+		Assert.Equal(lives + 1, Game.lives);
 		Assert.NotNull(Find("ShotWolf(Clone)"));
 		Assert.True(Get<ParticleSystem>("WolfShotParticles").isPlaying);
 		Assert.Equal(x >= 852 ? 210 : x <= 426 ? 160 : 180, Find("Shotgun").transform.eulerAngles.y, 1);
@@ -89,6 +94,8 @@ public class PlayTests : SceneTest
 	[Fact]
 	public void ATapOrAClickOnAWolfShootsIt()
 	{
+		Get<Config>("CameraMainMenu").UnlockItem("Camo Wolf");
+		Get<Config>("CameraMainMenu").UnlockItem("Used Buckshot");
 		StartLevel("btnMedium");
 		Game.lives = 100;
 		AssertShot("tap");
@@ -122,6 +129,15 @@ public class PlayTests : SceneTest
 		Run("drag " + wolf.name);
 		Assert.Equal(lives - 1, Game.lives);
 		Assert.Equal("Standard Wolfie Wolf Shaved", wolf.renderer.material.name);
+
+		// Shearing a Black Sheep costs a life (its row's last field).
+		GameObject prefab = Get<TargetSeeder>("CameraLevel").LevelTargetObjectList.First(c => c.name == "Black Sheep");
+		GameObject black = (GameObject)Object.Instantiate(prefab, new Vector3(200, 3.5f, 3), prefab.transform.rotation);
+		Wait(0.1f);
+		lives = Game.lives;
+		Run("drag " + black.name);
+		Assert.Equal("Black Sheep Sheared", black.renderer.material.name);
+		Assert.Equal(lives - 1, Game.lives);
 		AssertNoErrors();
 	}
 
@@ -154,7 +170,16 @@ public class PlayTests : SceneTest
 	[Fact]
 	public void LostLivesEndInGameOverThatBanksTheWoolAndScoresTheRun()
 	{
-		StartLevel("btnMedium");
+		// Before the level starts, three sheep are left unsheared: only the plain one costs a life.
+		Run("tap btnPlay");
+		TargetSeeder seeder = Get<TargetSeeder>("CameraLevel");
+		foreach (GameObject sheep in seeder.LevelTargetObjectList.Where(c => new[] { "Standard Sheepy Sheep", "Little Sheep", "Black Sheep" }.Contains(c.name))) Object.Instantiate(sheep);
+		Wait(seeder.KeepAliveTime + 0.5f);
+		Assert.Empty(Creatures(""));
+		Assert.Equal(4, Game.lives);
+
+		Run("tap btnMedium");
+		Wait(3.2f);
 		Game.lives = 100;
 		Run("drag " + Started("Standard Sheepy").name);
 		WaitFor(() => Creatures("Standard Wolfie").Any(w => false.Equals(w.GetComponent<ActionHandler>().canKill)), 30);
@@ -172,6 +197,7 @@ public class PlayTests : SceneTest
 		Assert.True(Get<AudioSource>("CameraGameOver").isPlaying);
 		Assert.Equal("100", Text("GOWoolCount"));
 		Assert.Equal(100, PlayerPrefs.GetInt("Wool"));
+		Assert.False(PlayerPrefs.HasKey("Score_2"));
 		Assert.Equal(0, Time.timeScale);
 		Assert.False(AdMobAndroid.bannerShown);
 

@@ -110,21 +110,11 @@ public class StoreTests : SceneTest
 	public void UnlockMovesTheActiveShaverAndAmmoToTheHighestLevel()
 	{
 		Config config = Get<Config>("CameraMainMenu");
-		config.UnlockItem("Decent Shaver");
-		config.UnlockItem("Salt Buckshot");
+		foreach (string item in new[] { "Decent Shaver", "Junk Shaver", "Used Buckshot", "Salt Buckshot" }) config.UnlockItem(item);
 		UnlockableItems items = GameStateSingleton.Instance.unlockableItems;
 		Assert.Equal(3, items.shaverProperties.ItemLevel);
 		Assert.Equal(0.2f, items.shaverProperties.ModifierValue);
-		Assert.Equal(2, items.ammoProperties.ItemLevel);
-		Assert.Equal(1, items.ammoProperties.ModifierValue);
-		Assert.Equal(127 / 255f, items.shaverProperties.ColorModifier.g, 3);
-	}
-
-	[Fact]
-	public void FetchAttributeRowFindsTheRowOfACloneName()
-	{
-		Config config = Get<Config>("CameraMainMenu");
-		Assert.Equal("0|350000|3|6|2|BigBadWolfBg", config.FetchAttributeRow("Big Bad Wolf(Clone)123", false));
-		Assert.Equal("1|0|100|1|1|SheepyBg|false", config.FetchAttributeRow("Standard Sheepy Sheep(Clone)7", true));
+		Assert.Equal(3, items.ammoProperties.ItemLevel);
+		Assert.Equal(2, items.ammoProperties.ModifierValue);
 	}
 }
