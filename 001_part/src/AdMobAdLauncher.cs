@@ -15,10 +15,9 @@ public class AdMobAdLauncher : MonoBehaviour {
 	{
 		checkInternetConnection = new ConnectivityCheck();
 		configs = GameObject.Find("CameraMainMenu").GetComponent<Config>();
+		androidOrientation = new NaturalOrientation();
 		if(!configs.isFullVersion && isConnected())
 		{
-			androidOrientation = new NaturalOrientation();
-			
 			AdMobAndroid.setTestDevices(new string[] {"TEST_DEVICE_ID_1", "TEST_DEVICE_ID_2", "TEST_DEVICE_ID_3"});
 			AdMobAndroid.init("YOUR_ADMOB_PUBLISHER_ID");
 		}

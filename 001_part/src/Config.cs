@@ -141,9 +141,9 @@ public class Config : MonoBehaviour {
 		bool go_to_next = false;
 		string scoreString = score + "|" + round + " (" + difficulty + ")";
 		for (int i = 1; i <= 5; i++) {
-			// A zero in the sorted array means a free slot, so the new score is written without
-			// comparing.
-			if(allscores[i-1] == 0) {
+			// A slot that is missing or holds a zero score is free, so the new score is written
+			// there without comparing.
+			if(ParseScoreString(PlayerPrefs.GetString("Score_" + i, "0")) == 0) {
 				PlayerPrefs.SetString("Score_" + (i), scoreString);
 				go_to_next = false;
 				break;
@@ -449,9 +449,9 @@ public class Config : MonoBehaviour {
 			string[] ItemData = ProcessItemData(unlockedShaver[key].ToString());
 			
 			unlockableItemsProperties.shaverProperties.ItemLevel = int.Parse(ItemData[3]);
-			// Shaver modifiers are fractional like "0.1", so they are parsed as float while ammo
-			// uses int.
-			unlockableItemsProperties.shaverProperties.ModifierValue = float.Parse(ItemData[2]);
+			// Shaver modifiers are fractional like "0.1", so they are parsed as float, with a '.'
+			// whatever the device's culture, while ammo uses int.
+			unlockableItemsProperties.shaverProperties.ModifierValue = float.Parse(ItemData[2], System.Globalization.CultureInfo.InvariantCulture);
 			string[] color = GetRGBArray(ItemData[5]);
 			unlockableItemsProperties.shaverProperties.ColorModifier = DoRGBAColor(color);
 			

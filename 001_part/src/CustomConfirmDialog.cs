@@ -176,8 +176,8 @@ public class CustomConfirmDialog : MonoBehaviour {
             DialogBox.transform.FindChild("ItemShavePassReductionlbl").GetComponent<TextMesh>().renderer.enabled = true;
             DialogBox.transform.FindChild("ItemShavePassReduction").GetComponent<TextMesh>().renderer.enabled = true;
             // _points is shown as a percentage, e.g. "0.25" shows as "25". float.Parse throws if
-            // _points is not a number and uses the current culture's decimal separator.
-            DialogBox.transform.FindChild("ItemShavePassReduction").GetComponent<TextMesh>().text = (float.Parse(_points) * 100).ToString();
+            // _points is not a number; its decimal separator is '.' whatever the culture.
+            DialogBox.transform.FindChild("ItemShavePassReduction").GetComponent<TextMesh>().text = (float.Parse(_points, System.Globalization.CultureInfo.InvariantCulture) * 100).ToString();
         } else if (itemType == UnlockableTypes.types.Ammo) {
             DialogBox.transform.FindChild("ItemLifeBonuslbl").GetComponent<TextMesh>().renderer.enabled = false;
             DialogBox.transform.FindChild("ItemLiveBonus").GetComponent<TextMesh>().renderer.enabled = false;

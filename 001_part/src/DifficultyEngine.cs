@@ -42,7 +42,7 @@ public class DifficultyEngine : System.Object
 					levelData.MinCharacters = 2; 
 					levelData.MaxGoodGuys = 2; 
 					levelData.MinGoodGuys = 2; 
-					levelData.MinBadGuys = 2;
+					levelData.MinBadGuys = 1;
 					levelData.MaxBadGuys = 1; 
 					levelData.IncrementModifier = 2;
 					levelData.RoundTime = 5f;

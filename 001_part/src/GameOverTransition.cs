@@ -34,6 +34,7 @@ public class GameOverTransition : MonoBehaviour
 
     IEnumerator GOTransition() {
         targetPlate.active = true;
+        targetPlate.renderer.enabled = true;
         targetPlate.renderer.material.mainTexture = GOTransitionTexture;
         // Must match the length of the transition animation; it runs in scaled time, so timeScale
         // must be above zero here.

@@ -238,9 +238,11 @@ public class SceneManager : MonoBehaviour {
 		EnableHUD(false);
 				
 		PauseCam.camera.enabled = true;
-		// This starts the theme (see DisableTheme), and Play restarts it from the beginning if it
-		// was already playing.
-		DisableTheme(true);
+		// With sound on this starts the theme (see DisableTheme), and Play restarts it from the
+		// beginning if it was already playing.
+		if(MainMenuCam.GetComponent<Config>().sound){
+			DisableTheme(true);
+		}
 		PositionThemeSongPivot(PauseCam.transform.position);
 		ThemeSongSource.volume = 0.2f;
 		
@@ -390,7 +392,7 @@ public class SceneManager : MonoBehaviour {
 		GameObject.Find("HelpPanel").transform.position = target;
 		GameObject.Find("HelpPanel").transform.FindChild("btnTips").renderer.material.mainTexture = TipsBtn;
 		ThemeSongSource.volume = 0.2f;
-		// Cleared so HideHelpPanel returns the theme to full volume. DoHelpPanelPause sets it so
+		// Cleared so HideHelpPanel returns the theme to the menu's 0.5. DoHelpPanelPause sets it so
 		// the volume stays at 0.2 after closing.
 		isHelpPause = false;
 	}
@@ -439,7 +441,7 @@ public class SceneManager : MonoBehaviour {
 		if(isHelpPause){
 			ThemeSongSource.volume = 0.2f;
 		}else{
-			ThemeSongSource.volume = 1f;
+			ThemeSongSource.volume = 0.5f;
 		}
 	}
 	

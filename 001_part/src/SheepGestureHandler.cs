@@ -99,7 +99,6 @@ public class SheepGestureHandler : MonoBehaviour {
         if (isStart) {
             audio.Stop();
             audio.PlayOneShot(clip);
-            audio.Stop();
         } else {
             audio.Stop();
             audio.clip = clip;
@@ -213,7 +212,6 @@ public class SheepGestureHandler : MonoBehaviour {
         passLimit = int.Parse(realHolder[4]);
         removeLife = bool.Parse(realHolder[6]);
 
-        passLimit = 1;
         // The cast truncates toward zero: 10 wool × 0.25 gives 2.5, which becomes 2.
         woolModifier = (int)((woolAmmount) * GameStateSingleton.Instance.unlockableItems.shaverProperties.ModifierValue);
         Debug.Log("passes to shave: " + passLimit);

@@ -46,7 +46,7 @@ public class TutorialController : MonoBehaviour {
 	private void EnablePanel(bool show){
 		GameObject.Find("CameraTutorial").camera.enabled = show;
 		GameObject.Find("CameraTutorial").GetComponent<AudioListener>().enabled = show;
-		PlaySound();
+		if(show) PlaySound();
 		stopAnim = false;
 		
 	}

@@ -106,7 +106,6 @@ public class WolfGestureHandler : MonoBehaviour
         {
             audio.Stop();
             audio.PlayOneShot(ShortShave);
-            audio.Stop();
         }
         else
         {

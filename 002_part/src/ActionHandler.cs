@@ -173,7 +173,7 @@ public class ActionHandler : MonoBehaviour
 	                    {
 							if (source.gameObject.tag.Contains("BadGuy"))
 							{
-								((GunShot)GameObject.Find("MouseHitCatcher").GetComponent(typeof(GunShot))).StartCoroutine(((GunShot)GameObject.Find("MouseHitCatcher").GetComponent(typeof(GunShot))).DoGunShot(Input.GetTouch(0).position.x));
+								((GunShot)GameObject.Find("MouseHitCatcher").GetComponent(typeof(GunShot))).StartCoroutine(((GunShot)GameObject.Find("MouseHitCatcher").GetComponent(typeof(GunShot))).DoGunShot(Input.GetTouch(i).position.x));
 							}
 							
 							if (source.gameObject.tag.Contains("GoodGuy"))

@@ -25,11 +25,11 @@ public class GUIScale : MonoBehaviour
 		Vector3 tmp;
 		
 		tmp = GameObject.Find("LivesIcon").transform.position;
-		tmp.x = hNoTouchArea;
+		tmp.x = hNoTouchArea / sWidth;
 		GameObject.Find("LivesIcon").transform.position = tmp;
 		
 		tmp = GameObject.Find("LivesIcon").transform.position;
-		tmp.y = vNoTouchArea;
+		tmp.y = vNoTouchArea / sHeight;
 		GameObject.Find("LivesIcon").transform.position = tmp;
 	}
 }

@@ -264,8 +264,13 @@ public class TargetSeeder : MonoBehaviour
             num = this.SeedNumberOfTargets(this.MinSimultaneousTargets, this.MaxSimultaneousTargets);
             flag = this.ValidateNumberOfTargets(num);
         }
+        var activeSheep = GameStateSingleton.Instance.numActiveSheep;
+        var activeWolves = GameStateSingleton.Instance.numActiveWolves;
         while (!flag2)
         {
+            // A rejected draw's counts are taken back, so only the list kept is counted.
+            GameStateSingleton.Instance.numActiveSheep = activeSheep;
+            GameStateSingleton.Instance.numActiveWolves = activeWolves;
             this.TargetList = this.SeedTargets(num);
             flag2 = this.ValidateTargetList(this.TargetList);
         }
@@ -583,8 +588,8 @@ public class TargetSeeder : MonoBehaviour
             {
                 result[num] = list[num4];
             }
-            // Active counters go up at selection time, even if ValidateTargetList then rejects the
-            // list and it is drawn again.
+            // Active counters go up at selection time; DoSeeding takes them back when
+            // ValidateTargetList rejects the list and it is drawn again.
             if (result[num].name.Contains("Sheep") && !result[num].name.Contains("Little") && !result[num].name.Contains("Black"))
             {
                 GameStateSingleton.Instance.numActiveSheep++;

@@ -589,7 +589,7 @@ public class UniflowGallery : MonoBehaviour {
         // Set Shaves
         shavesText = finalObject.transform.FindChild("ItemPoints").GetComponent<TextMesh>();
         // The value is parsed as a fraction and shown as a percentage, so 0.25 shows as 25.
-        shavesText.text = " % More Wool: "+(float.Parse(strDetails[2].ToString())*100);
+        shavesText.text = " % More Wool: "+(float.Parse(strDetails[2].ToString(), System.Globalization.CultureInfo.InvariantCulture)*100);
         finalObject.transform.FindChild("ItemWool").renderer.enabled = false;
 
         break;

@@ -144,7 +144,7 @@ public class ComponentTests : SceneTest
 		Assert.Equal(new[] { 0.125, 0, 0.75, 1 }, new double[] { letterboxed.rect.x, letterboxed.rect.y, letterboxed.rect.width, letterboxed.rect.height }.Select(v => Math.Round(v, 3)));
 
 		Engine.Load(() => { Make("LivesIcon").transform.position = new Vector3(300, 400, 0); Make("Scaler", typeof(GUIScale)); });
-		Assert.Equal(new Vector3(20, 20, 0), Find("LivesIcon").transform.position);
+		Assert.Equal(new Vector3(20f / 2560, 20f / 1080, 0), Find("LivesIcon").transform.position);
 
 		MouseLook[] looks = null;
 		Engine.Load(() => looks = Enumerable.Range(0, 3).Select(i => {

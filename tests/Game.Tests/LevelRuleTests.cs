@@ -17,15 +17,15 @@ public class LevelRuleTests : SceneTest
 	{
 		TargetSeeder seeder = Seeder();
 		var expected = new[] {
-			new { level = DifficultyTypes.Difficulty.Easy, keep = 4f, max = 2, min = 1, good = 2, bad = 1, inc = 1, time = 4f },
-			new { level = DifficultyTypes.Difficulty.Medium, keep = 3f, max = 3, min = 2, good = 2, bad = 1, inc = 2, time = 5f },
-			new { level = DifficultyTypes.Difficulty.Hard, keep = 3f, max = 4, min = 4, good = 4, bad = 4, inc = 2, time = 4f } };
+			new { level = DifficultyTypes.Difficulty.Easy, keep = 4f, max = 2, min = 1, good = 2, bad = 1, minBad = 1, inc = 1, time = 4f },
+			new { level = DifficultyTypes.Difficulty.Medium, keep = 3f, max = 3, min = 2, good = 2, bad = 1, minBad = 1, inc = 2, time = 5f },
+			new { level = DifficultyTypes.Difficulty.Hard, keep = 3f, max = 4, min = 4, good = 4, bad = 4, minBad = 4, inc = 2, time = 4f } };
 		foreach (var e in expected)
 		{
 			Game.currentDifficultyLevel = e.level;
 			seeder.GetDifficultyData();
-			Assert.Equal(new object[] { e.keep, e.max, e.min, e.good, e.bad, e.inc, e.time },
-				new object[] { seeder.KeepAliveTime, seeder.MaxSimultaneousTargets, seeder.MinSimultaneousTargets, seeder.MaxSimultaneousGoodGuys, seeder.MaxSimultaneousBadGuys, seeder.IncrementModifier, seeder.RoundDuration });
+			Assert.Equal(new object[] { e.keep, e.max, e.min, e.good, e.bad, e.minBad, e.inc, e.time },
+				new object[] { seeder.KeepAliveTime, seeder.MaxSimultaneousTargets, seeder.MinSimultaneousTargets, seeder.MaxSimultaneousGoodGuys, seeder.MaxSimultaneousBadGuys, seeder.MinSimultaneousBadGuys, seeder.IncrementModifier, seeder.RoundDuration });
 			Assert.Equal((int)e.level, PlayerPrefs.GetInt("DifficultyLvl"));
 		}
 	}
@@ -65,6 +65,13 @@ public class LevelRuleTests : SceneTest
 		Assert.Equal(new[] { "Bush1", "Bush2", "Bush3", "Bush4", "Bush5", "Tree1", "Tree2", "Tree3" }, seeder.Anchors);
 		string[] anchors = seeder.SeedAnchors(8);
 		Assert.Equal(seeder.Anchors.OrderBy(a => a), anchors.OrderBy(a => a));
+
+		// On Medium a wave of two holds one wolf at most; a rejected draw is not counted.
+		Game.currentDifficultyLevel = DifficultyTypes.Difficulty.Medium;
+		seeder.GetDifficultyData();
+		Game.ResetDiffultyControl();
+		for (int i = 0; i < 20; i++) seeder.DoSeeding();
+		Assert.Equal(40, Game.numActiveSheep + Game.numActiveWolves);
 	}
 
 	[Fact]

@@ -37,7 +37,7 @@ public class MenuTests : SceneTest
 	}
 
 	[Fact]
-	public void HelpShowsTipsAndBackThenClosesAtFullVolume()
+	public void HelpShowsTipsAndBackThenClosesAtTheMenuVolume()
 	{
 		Run("tap btnHelp");
 		Assert.Equal(Vector3.zero, Find("HelpPanel").transform.position);
@@ -49,7 +49,7 @@ public class MenuTests : SceneTest
 		Assert.Equal("HelpPanel", TextureOf("HelpBg"));
 		Run("tap HelpBg");
 		Assert.Equal(2229.422f, Find("HelpPanel").transform.position.x, 3);
-		Assert.Equal(1f, Get<AudioSource>("ThemeSongPivot").volume);
+		Assert.Equal(0.5f, Get<AudioSource>("ThemeSongPivot").volume);
 	}
 
 	[Fact]
@@ -62,6 +62,11 @@ public class MenuTests : SceneTest
 		Assert.Equal("450 WOOL  ROUND: 2-1 (Hard)\n\n120 WOOL  ROUND: 1-3 (Easy)\n\n0\n\n0\n\n0\n\n", Text("ScoreList"));
 		Run("tap btnExitScore");
 		Assert.True(CameraOn("CameraMainMenu"));
+
+		// A new score takes the slot that holds a zero, not the one of a higher score.
+		PlayerPrefs.SetString("Score_1", "0|1-1 (Easy)");
+		Get<Config>("CameraMainMenu").AddToScoreList(300, "1-2", "Medium");
+		Assert.Equal(new[] { "450|2-1 (Hard)", "300|1-2 (Medium)" }, Get<Config>("CameraMainMenu").fullScore[..2]);
 	}
 
 	[Fact]

@@ -41,8 +41,10 @@ public class PauseAndAdsTests : SceneTest
 		Assert.Empty(Creatures(""));
 		Assert.Equal(1, Time.timeScale);
 
+		Get<Config>("CameraMainMenu").setSound(false);
 		StartLevel("btnEasy");
 		Run("tap btnPause");
+		Assert.False(Get<AudioSource>("ThemeSongPivot").isPlaying);
 		Run("tap btnQuit");
 		Assert.True(Application.isQuitting);
 		AssertNoErrors();
@@ -90,6 +92,15 @@ public class PauseAndAdsTests : SceneTest
 		Assert.False(AdMobAndroid.bannerShown);
 		Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
 		ads.DoSmartLandscapeBanner();
+		Assert.True(AdMobAndroid.bannerShown);
+
+		// Started offline, the launcher still gives the bottom banner once the connection is back.
+		Application.internetReachability = NetworkReachability.NotReachable;
+		AdMobAdLauncher late = new GameObject("LateAds").AddComponent<AdMobAdLauncher>();
+		Engine.Step(Scene.Frame);
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		AdMobAndroid.bannerShown = false;
+		late.DoBigBottomBanner();
 		Assert.True(AdMobAndroid.bannerShown);
 	}
 }

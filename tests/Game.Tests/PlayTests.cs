@@ -157,8 +157,10 @@ public class PlayTests : SceneTest
 		Assert.Null(Find("CameraLevel"));
 		Assert.Empty(Creatures(""));
 
+		Assert.True(Get<AudioSource>("CameraTutorial").isPlaying);
 		Run("tap btnTryAgain");
 		Assert.False(CameraOn("CameraTutorial"));
+		Assert.False(Get<AudioSource>("CameraTutorial").isPlaying);
 		Assert.False(Find("screenDamage").renderer.enabled);
 		Assert.True(Find("CountdownPlate").renderer.enabled);
 		Wait(3.5f);

@@ -110,7 +110,10 @@ public class StoreTests : SceneTest
 	public void UnlockMovesTheActiveShaverAndAmmoToTheHighestLevel()
 	{
 		Config config = Get<Config>("CameraMainMenu");
+		// Unlocked on a device whose culture writes decimals with a comma.
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
 		foreach (string item in new[] { "Decent Shaver", "Junk Shaver", "Used Buckshot", "Salt Buckshot" }) config.UnlockItem(item);
+		System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
 		UnlockableItems items = GameStateSingleton.Instance.unlockableItems;
 		Assert.Equal(3, items.shaverProperties.ItemLevel);
 		Assert.Equal(0.2f, items.shaverProperties.ModifierValue);
