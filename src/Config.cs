@@ -437,7 +437,7 @@ public class Config : MonoBehaviour {
 		
 		// Levels are compared as strings, so "10" would sort below "2"; current levels are single
 		// digits.
-		DictionaryEntry de = SortHastable(tmpHash);
+		DictionaryEntry de = SortHashtable(tmpHash);
 		
 		SetActiveItemUpgrade(de.Key.ToString(), type);
 	}
@@ -493,7 +493,7 @@ public class Config : MonoBehaviour {
 	}
 	
 	//query for hash table: http://stackoverflow.com/questions/289/how-do-you-sort-a-dictionary-by-value
-	private DictionaryEntry SortHastable(Hashtable table){
+	private DictionaryEntry SortHashtable(Hashtable table){
 		
 		//HashTable into a list for sorting.
 		var sortedList = new System.Collections.Generic.List<DictionaryEntry>( table.Count );

@@ -95,9 +95,9 @@ public class DragAndDropDefaultGestures : MonoBehaviour
 			RaycastHit[] rayResults = Physics.RaycastAll(ray);
 		
 			for (int i = 0; i < rayResults.Length; i++){
-				string Sort = rayResults[i].collider.gameObject.name;
+				string hitName = rayResults[i].collider.gameObject.name;
 				
-				if(Sort == target){
+				if(hitName == target){
 					inTriggerCube = true;
 					DoWoolEmmiter(rayResults[i].collider.gameObject.transform.position);
 					

@@ -148,7 +148,7 @@ public class ElementScaler : MonoBehaviour
 	{
 		// Float division, so 1024x768 gives 1.33 rather than 1.
 		float aspectR = CalculateAspectRt(Screen.width, Screen.height);
-		float localXScale = SetLocalXScale(aspectR);
+		float localXScale = CalculateLocalXScale(aspectR);
 		
 		foreach(GameObject gobj in targetObjects)
 		{
@@ -180,7 +180,7 @@ public class ElementScaler : MonoBehaviour
 	/// Both sides are rounded to two decimals. So 1024x768 (1.33) gives 0.9, and 1920x1080 (1.78)
 	/// gives 1.15. A 16:10 screen (1.60), or any other ratio, gives 1.0.
 	/// </summary>
-	private float SetLocalXScale(float aspectR)
+	private float CalculateLocalXScale(float aspectR)
 	{
 		//4/3 ~ 1.33333333333333
 		if(System.Math.Round(aspectR, 2) == System.Math.Round(FourByThreeAspect, 2))

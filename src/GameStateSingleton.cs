@@ -250,7 +250,7 @@ public class GameStateSingleton
         GUITextAnimator.AnimateText("GeneralLevelCounter",false);
     }
 
-    public void ResetDiffultyControl() {
+    public void ResetDifficultyControl() {
         shotWolves = 0;
         numActiveSheep = 0;
         numActiveWolves = 0;

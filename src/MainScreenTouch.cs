@@ -21,15 +21,15 @@ public class MainScreenTouch : MonoBehaviour {
     void OnEnable()
     {
         // Hook into the OnFingerXXX events
-        FingerGestures.OnFingerTap += FingerGestures_OnFinguerTap;
+        FingerGestures.OnFingerTap += FingerGestures_OnFingerTap;
 
     }
     void OnDisable()
     {
         // Unhook the OnFingerXXX events
-        FingerGestures.OnFingerTap -= FingerGestures_OnFinguerTap;
+        FingerGestures.OnFingerTap -= FingerGestures_OnFingerTap;
     }
-    private void FingerGestures_OnFinguerTap(int fingerIndex, Vector2 fingerPos)
+    private void FingerGestures_OnFingerTap(int fingerIndex, Vector2 fingerPos)
     {
         FindButton(fingerPos);
     }

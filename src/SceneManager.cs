@@ -109,7 +109,7 @@ public class SceneManager : MonoBehaviour {
 		// return to the menu. With sound off it stays silent.
 		if(!ThemeSongSource.isPlaying){
 			if(MainMenuCam.GetComponent<Config>().sound){
-				DisableTheme(true);
+				PlayTheme(true);
 			}
 		}
 		
@@ -238,10 +238,10 @@ public class SceneManager : MonoBehaviour {
 		EnableHUD(false);
 				
 		PauseCam.camera.enabled = true;
-		// With sound on this starts the theme (see DisableTheme), and Play restarts it from the
-		// beginning if it was already playing.
+		// With sound on this starts the theme, and Play restarts it from the beginning if it was
+		// already playing.
 		if(MainMenuCam.GetComponent<Config>().sound){
-			DisableTheme(true);
+			PlayTheme(true);
 		}
 		PositionThemeSongPivot(PauseCam.transform.position);
 		ThemeSongSource.volume = 0.2f;
@@ -352,7 +352,7 @@ public class SceneManager : MonoBehaviour {
 
 		
 		// The theme stops here and the level camera's own AudioSource plays instead.
-		DisableTheme(false);
+		PlayTheme(false);
 		actions.ApplyModifierColors();
 		actions.DoLevelCam();
 		GameObject.Find("AdModules").GetComponent<AdMobAdLauncher>().DoBigBottomBanner();
@@ -397,11 +397,8 @@ public class SceneManager : MonoBehaviour {
 		isHelpPause = false;
 	}
 	
-	/// <summary>
-	/// Despite the name, true plays the theme and false stops it.
-	/// </summary>
-	private void DisableTheme(bool enable){
-		if(enable){
+	private void PlayTheme(bool play){
+		if(play){
 			ThemeSongSource.GetComponent<AudioSource>().Play();
 		}else{
 			ThemeSongSource.GetComponent<AudioSource>().Stop();

@@ -46,14 +46,14 @@ public class ScoreScreenManager : MonoBehaviour {
     }
 
     void OnEnable() {
-        FingerGestures.OnFingerTap += FingerGestures_OnFinguerTap;
+        FingerGestures.OnFingerTap += FingerGestures_OnFingerTap;
     }
 
     void OnDisable() {
-        FingerGestures.OnFingerTap -= FingerGestures_OnFinguerTap;
+        FingerGestures.OnFingerTap -= FingerGestures_OnFingerTap;
     }
 
-    private void FingerGestures_OnFinguerTap(int fingerIndex, Vector2 fingerPos) {
+    private void FingerGestures_OnFingerTap(int fingerIndex, Vector2 fingerPos) {
         FindButton(fingerPos);
     }
 

@@ -204,13 +204,13 @@ public class SheepGestureHandler : MonoBehaviour {
     private void GetSheepAttributes(GameObject sheepType) {
         string sheepData = GameObject.Find("CameraMainMenu").GetComponent<Config>().FetchAttributeRow(sheepType.name, true);           
 
-        string[] realHolder = GameObject.Find("CameraMainMenu").GetComponent<Config>().makeArrayFromString(sheepData);
+        string[] attributes = GameObject.Find("CameraMainMenu").GetComponent<Config>().makeArrayFromString(sheepData);
 
         // Row fields by index: 2 is wool amount, 4 is pass limit, 6 is the remove-life flag.
         // int.Parse and bool.Parse throw FormatException on bad text.
-        woolAmmount = int.Parse(realHolder[2]);
-        passLimit = int.Parse(realHolder[4]);
-        removeLife = bool.Parse(realHolder[6]);
+        woolAmmount = int.Parse(attributes[2]);
+        passLimit = int.Parse(attributes[4]);
+        removeLife = bool.Parse(attributes[6]);
 
         // The cast truncates toward zero: 10 wool × 0.25 gives 2.5, which becomes 2.
         woolModifier = (int)((woolAmmount) * GameStateSingleton.Instance.unlockableItems.shaverProperties.ModifierValue);

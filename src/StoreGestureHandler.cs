@@ -55,15 +55,15 @@ public class StoreGestureHandler : MonoBehaviour
     {
         // The tap event is static, so the handler is removed in OnDisable to keep a disabled store
         // from still reacting to taps.
-        FingerGestures.OnFingerTap += FingerGestures_OnFinguerTap;
+        FingerGestures.OnFingerTap += FingerGestures_OnFingerTap;
     }
 
     void OnDisable()
     {
-        FingerGestures.OnFingerTap -= FingerGestures_OnFinguerTap;
+        FingerGestures.OnFingerTap -= FingerGestures_OnFingerTap;
     }
 
-    private void FingerGestures_OnFinguerTap(int fingerIndex, Vector2 fingerPos)
+    private void FingerGestures_OnFingerTap(int fingerIndex, Vector2 fingerPos)
     {
         FindButton(fingerPos);
     }
@@ -235,47 +235,47 @@ public class StoreGestureHandler : MonoBehaviour
         // Overlapping colliders are handled in array order, not nearest first.
         Ray ray = Camera.main.ScreenPointToRay(screenPos);
         RaycastHit[] hit = Physics.RaycastAll(ray);  //store anything that's hit by the touch ray in an array
-        bool rotationLock = false;
+        bool menuTapped = false;
 
         foreach (RaycastHit i in hit)  //check for menu items first to cut down on weird touch interaction
         {
             if (i.collider.gameObject.name.Contains("Menu"))
             {
-                // Tab objects need "Menu" plus a category word in their name. rotationLock then
+                // Tab objects need "Menu" plus a category word in their name. menuTapped then
                 // skips the second loop, so one tap never both switches tabs and acts on an item.
                 if (i.collider.gameObject.name.Contains("Sheep"))
                 {
                     PlaySound();
                     DoSheepList();
-                    rotationLock = true;
+                    menuTapped = true;
                     break;
                 }
                 else if (i.collider.gameObject.name.Contains("Wolf"))
                 {
                     PlaySound();
                     DoWolfList();
-                    rotationLock = true;
+                    menuTapped = true;
                     break;
                 }
                 else if (i.collider.gameObject.name.Contains("Shaver"))
                 {
                     PlaySound();
                     DoShaverList();
-                    rotationLock = true;
+                    menuTapped = true;
                     break;
                 }
                 else if (i.collider.gameObject.name.Contains("Ammo"))
                 {
                     PlaySound();
                     DoAmmoList();
-                    rotationLock = true;
+                    menuTapped = true;
                     break;
                 }
             }
         }
         for (int i = 0; i < hit.Length; i++)  //iterate through the list to find what's behind the touch ray; do the appropriate command after the item is found
         {
-            if (rotationLock)
+            if (menuTapped)
             {
                 break;
             }

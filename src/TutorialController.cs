@@ -55,14 +55,14 @@ public class TutorialController : MonoBehaviour {
 	/// Paired with OnDisable so a disabled or destroyed controller stops receiving taps.
 	/// </summary>
 	void OnEnable(){
-        FingerGestures.OnFingerTap += FingerGestures_OnFinguerTap;			
+        FingerGestures.OnFingerTap += FingerGestures_OnFingerTap;			
 	}
 	
 	void OnDisable(){
-        FingerGestures.OnFingerTap -= FingerGestures_OnFinguerTap;
+        FingerGestures.OnFingerTap -= FingerGestures_OnFingerTap;
 	}
 	
-	void FingerGestures_OnFinguerTap(int fingerIndex, Vector2 fingerPos) {
+	void FingerGestures_OnFingerTap(int fingerIndex, Vector2 fingerPos) {
 		FindButton(fingerPos);
 	}
 	

@@ -722,10 +722,8 @@ public class UniflowGallery : MonoBehaviour {
 
         var f3TowardInput = f3InputPosition - m_rCachedTransform.position;
         var f3ProjectedPositionOnBar = m_rCachedTransform.position + Vector3.Project(f3TowardInput, m_rCachedTransform.right);
-        // Despite the name, this is a plain distance, not a squared one, so it is compared
-        // directly against the half-size.
-        var fDistanceToBarSq = Vector3.Distance(f3ProjectedPositionOnBar, f3InputPosition);
-        if (fDistanceToBarSq <= m_fPlaneColliderHalfSize) {
+        var fDistanceToBar = Vector3.Distance(f3ProjectedPositionOnBar, f3InputPosition);
+        if (fDistanceToBar <= m_fPlaneColliderHalfSize) {
           var f3MovementOnBar = f3InputPosition - f3PrevPosition;
           fScrollingMovement = Vector3.Dot(f3MovementOnBar, m_rCachedTransform.right);
           m_bIsUserScrolling = m_bUserScrolledEnough;

@@ -69,7 +69,7 @@ public class LevelRuleTests : SceneTest
 		// On Medium a wave of two holds one wolf at most; a rejected draw is not counted.
 		Game.currentDifficultyLevel = DifficultyTypes.Difficulty.Medium;
 		seeder.GetDifficultyData();
-		Game.ResetDiffultyControl();
+		Game.ResetDifficultyControl();
 		for (int i = 0; i < 20; i++) seeder.DoSeeding();
 		Assert.Equal(40, Game.numActiveSheep + Game.numActiveWolves);
 	}
