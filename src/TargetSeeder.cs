@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using System.Runtime.CompilerServices;
-using Boo.Lang.Runtime;
 
 /// <summary>
 /// Runs a level as NumberOfRounds rounds of NumberOfSubLevels waves each. Every wave picks a target
@@ -75,27 +73,27 @@ public class TargetSeeder : MonoBehaviour
         generateLevel = false;
         GameStateSingleton.Instance.canStartLevel = false;
         this.GetDifficultyData();
-        var num = 1;
-        while (num <= this.NumberOfRounds)
+        var round = 1;
+        while (round <= this.NumberOfRounds)
         {
-            currentRound = num;
-            GameStateSingleton.Instance.UpdateGeneralLevel(num);
+            currentRound = round;
+            GameStateSingleton.Instance.UpdateGeneralLevel(round);
             // Runs before difficulty is raised and before any wave, so round 2's increase already
             // applies to that round's first wave.
             this.adjustWaveDifficulty();
-            GameStateSingleton.Instance.difficulty = num;
-            var num2 = 1;
-            while (num2 <= this.NumberOfSubLevels)
+            GameStateSingleton.Instance.difficulty = round;
+            var wave = 1;
+            while (wave <= this.NumberOfSubLevels)
             {
                 this.DoSeeding();
                 // Spawning runs as a separate coroutine and is not awaited. Its 0.1 s steps
                 // overlap the RoundDuration wait that follows.
                 this.StartCoroutine(this.InstantiateObjects(this.SelectedAnchors, this.TargetList));
-                GameStateSingleton.Instance.UpdateInternalLevel(num2);
+                GameStateSingleton.Instance.UpdateInternalLevel(wave);
                 yield return new WaitForSeconds(this.RoundDuration);
-                num2++;
+                wave++;
             }
-            num++;
+            round++;
         }
         Time.timeScale = 0f;
     }
@@ -125,8 +123,8 @@ public class TargetSeeder : MonoBehaviour
         {
             return;
         }
-        var num = GameStateSingleton.Instance.DeterminePlayerAccuracy();
-        if (num == 1)
+        var accuracy = GameStateSingleton.Instance.DeterminePlayerAccuracy();
+        if (accuracy == 1)
         {
             this.MaxSimultaneousTargets += 1;
             this.MinSimultaneousTargets += 1;
@@ -134,7 +132,7 @@ public class TargetSeeder : MonoBehaviour
             this.MaxSimultaneousGoodGuys += 1;
             return;
         }
-        if (!(num < 0.5 || num >= 1))
+        if (!(accuracy < 0.5 || accuracy >= 1))
         {
             this.MaxSimultaneousTargets += 1;
             this.MaxSimultaneousBadGuys += 1;
@@ -254,27 +252,27 @@ public class TargetSeeder : MonoBehaviour
     /// </summary>
     public virtual void DoSeeding()
     {
-        var flag = false;
-        var flag2 = false;
-        var num = 0;
-        while (!flag)
+        var countValid = false;
+        var listValid = false;
+        var targetCount = 0;
+        while (!countValid)
         {
             // Integer Random.Range excludes its upper bound, so the count is in [Min, Max-1]. With
             // Min 3 and Max 4, that is always 3.
-            num = this.SeedNumberOfTargets(this.MinSimultaneousTargets, this.MaxSimultaneousTargets);
-            flag = this.ValidateNumberOfTargets(num);
+            targetCount = this.SeedNumberOfTargets(this.MinSimultaneousTargets, this.MaxSimultaneousTargets);
+            countValid = this.ValidateNumberOfTargets(targetCount);
         }
         var activeSheep = GameStateSingleton.Instance.numActiveSheep;
         var activeWolves = GameStateSingleton.Instance.numActiveWolves;
-        while (!flag2)
+        while (!listValid)
         {
             // A rejected draw's counts are taken back, so only the list kept is counted.
             GameStateSingleton.Instance.numActiveSheep = activeSheep;
             GameStateSingleton.Instance.numActiveWolves = activeWolves;
-            this.TargetList = this.SeedTargets(num);
-            flag2 = this.ValidateTargetList(this.TargetList);
+            this.TargetList = this.SeedTargets(targetCount);
+            listValid = this.ValidateTargetList(this.TargetList);
         }
-        this.SelectedAnchors = this.SeedAnchors(num);
+        this.SelectedAnchors = this.SeedAnchors(targetCount);
     }
 
     /// <summary>
@@ -284,27 +282,17 @@ public class TargetSeeder : MonoBehaviour
     public virtual void DoBushLeavesEmitter(Vector3 position)
     {
         LeavesObject = GameObject.Find("LeavesBushParticles");
-        var parent = GameObject.FindWithTag("BushLeaveParticles1");
-        var parent2 = GameObject.FindWithTag("BushLeaveParticles2");
-        LeavesEmiter1 = (ParticleSystem)parent.GetComponent(typeof(ParticleSystem));
-        LeavesEmiter2 = (ParticleSystem)parent2.GetComponent(typeof(ParticleSystem));
+        var leaves1 = GameObject.FindWithTag("BushLeaveParticles1");
+        var leaves2 = GameObject.FindWithTag("BushLeaveParticles2");
+        LeavesEmiter1 = (ParticleSystem)leaves1.GetComponent(typeof(ParticleSystem));
+        LeavesEmiter2 = (ParticleSystem)leaves2.GetComponent(typeof(ParticleSystem));
         this.LeavesObject.transform.position = position;
-        var z = position.z - 0.05f;
-        var hold = this.LeavesObject.transform.position;
-        var x = 0f;
-        var hold2 = hold;
-        var hold3 = x = z;
-        hold2.z = hold3;
-        var newPosition = hold2;
+        var newPosition = this.LeavesObject.transform.position;
+        newPosition.z = position.z - 0.05f;
         this.LeavesObject.transform.position = newPosition;
-        var y2 = position.y + 1f;
-        var hold4 = this.LeavesObject.transform.position;
-        var y = 0f;
-        var hold5 = hold4;
-        var hold6 = y = y2;
-        hold5.y = hold6;
-        var newPosition2 = hold5;
-        this.LeavesObject.transform.position = newPosition2;
+        newPosition = this.LeavesObject.transform.position;
+        newPosition.y = position.y + 1f;
+        this.LeavesObject.transform.position = newPosition;
     }
 
     /// <summary>
@@ -342,8 +330,8 @@ public class TargetSeeder : MonoBehaviour
             // in front of its bush or tree. The good and bad values differ only slightly.
             var isTree = false;
             var position = default(Vector3);
-            object rotation = null;
-            object scale = null;
+            var rotation = default(Quaternion);
+            var scale = default(Vector3);
             if (Anchors[num].Contains("Tree"))
             {
                 position = GameObject.FindWithTag(Anchors[num]).transform.Find("Arvore").transform.Find("A_tronco").position;
@@ -361,14 +349,14 @@ public class TargetSeeder : MonoBehaviour
             {
                 if (isTree)
                 {
-                    var text = Anchors[num];
-                    if (text != null)
+                    var tree = Anchors[num];
+                    if (tree != null)
                     {
-                        if (text != "Tree1")
+                        if (tree != "Tree1")
                         {
-                            if (text != "Tree2")
+                            if (tree != "Tree2")
                             {
-                                if (text == "Tree3")
+                                if (tree == "Tree3")
                                 {
                                     position.z -= 2.2f;
                                 }
@@ -408,14 +396,14 @@ public class TargetSeeder : MonoBehaviour
             {
                 if (isTree)
                 {
-                    var text = Anchors[num];
-                    if (text != null)
+                    var tree = Anchors[num];
+                    if (tree != null)
                     {
-                        if (text != "Tree1")
+                        if (tree != "Tree1")
                         {
-                            if (text != "Tree2")
+                            if (tree != "Tree2")
                             {
-                                if (text == "Tree3")
+                                if (tree == "Tree3")
                                 {
                                     position.z -= 2.2f;
                                 }
@@ -469,11 +457,11 @@ public class TargetSeeder : MonoBehaviour
             {
                 position.y += 1.7f;
             }
-            var gameObject = (GameObject)UnityEngine.Object.Instantiate(targets[num], position, (Quaternion)rotation);
-            gameObject.transform.localScale = (Vector3)scale;
+            var clone = (GameObject)UnityEngine.Object.Instantiate(targets[num], position, rotation);
+            clone.transform.localScale = scale;
             // Adds a random suffix to the clone's name. Name checks elsewhere use Contains, so the
             // appended digits do not affect them.
-            gameObject.name += UnityEngine.Random.Range(0, 1000000000);
+            clone.name += UnityEngine.Random.Range(0, 1000000000);
             num++;
         }
     }
@@ -500,15 +488,14 @@ public class TargetSeeder : MonoBehaviour
     /// <summary>
     /// Candidates are the "Standard" prefabs plus any prefab whose entry in unlockedSheep or
     /// unlockedWolfs begins with "1". A prefab found in both tables is added twice, which doubles
-    /// its odds. An empty entry string would throw at text[0].
+    /// its odds. An empty entry string would throw at row[0].
     /// </summary>
     public virtual GameObject[] SeedTargets(int TargetAmmount)
     {
-        GameObject[] result = null;
-        result = new GameObject[TargetAmmount];
+        GameObject[] result = new GameObject[TargetAmmount];
         Hashtable unlockedSheep = configs.unlockedSheep;
         Hashtable unlockedWolfs = configs.unlockedWolfs;
-        string text = null;
+        string row = null;
         List<GameObject> list = new List<GameObject>();
         var num = 0;
         for (num = 0; num < LevelTargetObjectList.Length; num++)
@@ -521,72 +508,58 @@ public class TargetSeeder : MonoBehaviour
             {
                 if (unlockedSheep.ContainsKey(LevelTargetObjectList[num].name))
                 {
-                    var text2 = unlockedSheep[LevelTargetObjectList[num].name];
-                    if (!(text2 is string))
-                    {
-                        text2 = RuntimeServices.Coerce(text2, typeof(string));
-                    }
-                    var text3 = (string)text2;
-                    text = text3;
-                    if (text[0].ToString() == "1")
+                    row = (string)unlockedSheep[LevelTargetObjectList[num].name];
+                    if (row[0] == '1')
                     {
                         list.Add(LevelTargetObjectList[num]);
                     }
                 }
                 if (unlockedWolfs.ContainsKey(LevelTargetObjectList[num].name))
                 {
-                    var text2 = unlockedWolfs[LevelTargetObjectList[num].name];
-                    if (!(text2 is string))
-                    {
-                        text2 = RuntimeServices.Coerce(text2, typeof(string));
-                    }
-                    var text3 = (string)text2;
-                    text = text3;
-                    if (text[0].ToString() == "1")
+                    row = (string)unlockedWolfs[LevelTargetObjectList[num].name];
+                    if (row[0] == '1')
                     {
                         list.Add(LevelTargetObjectList[num]);
                     }
                 }
             }
         }
-        long num2 = 0L;
+        bool specialsAllowed = false;
         for (num = 0; num < TargetAmmount; num++)
         {
-            var count = list.Count;
-            var num4 = UnityEngine.Random.Range(0, count);
+            var pick = UnityEngine.Random.Range(0, list.Count);
             // From round 3 on, one Little or Black special is allowed per wave. Before round 3, a
             // drawn special is always redrawn to a non-special.
             if (currentRound >= 3)
             {
-                num2 = 1L;
+                specialsAllowed = true;
             }
             else
             {
-                num2 = 0L;
+                specialsAllowed = false;
             }
-            if (list[num4].name.Contains("Little") || list[num4].name.Contains("Black"))
+            if (list[pick].name.Contains("Little") || list[pick].name.Contains("Black"))
             {
-                if (num2 == 1L)
+                if (specialsAllowed)
                 {
-                    var num5 = ValidateBadGoodGuys(list[num4], result);
-                    if (num5 == 1)
+                    if (ValidateBadGoodGuys(list[pick], result) == 1)
                     {
-                        result[num] = list[num4];
+                        result[num] = list[pick];
                     }
                     else
                     {
                         // If every candidate is a special, this redraw never ends.
-                        result[num] = RepeatTargetSort(list.Count, list[num4], list);
+                        result[num] = RepeatTargetSort(list.Count, list[pick], list);
                     }
                 }
                 else
                 {
-                    result[num] = RepeatTargetSort(list.Count, list[num4], list);
+                    result[num] = RepeatTargetSort(list.Count, list[pick], list);
                 }
             }
             else
             {
-                result[num] = list[num4];
+                result[num] = list[pick];
             }
             // Active counters go up at selection time; DoSeeding takes them back when
             // ValidateTargetList rejects the list and it is drawn again.
@@ -621,9 +594,9 @@ public class TargetSeeder : MonoBehaviour
 
     public virtual int ValidateBadGoodGuys(GameObject targetObj, GameObject[] currentTargets)
     {
-        var num = this.CheckTargetListForSheep(targetObj.name, currentTargets);
+        var specials = this.CheckTargetListForSheep(targetObj.name, currentTargets);
         var result = default(int);
-        if (num != 0)
+        if (specials != 0)
         {
             result = 0;
         }
@@ -670,42 +643,42 @@ public class TargetSeeder : MonoBehaviour
     /// </summary>
     public virtual bool ValidateTargetList(GameObject[] TargetList)
     {
-        var index = default(int);
-        var num = default(int);
+        var goodGuys = default(int);
+        var badGuys = default(int);
         var result = false;
-        var flag = false;
-        var flag2 = false;
+        var badGuysValid = false;
+        var goodGuysValid = false;
         for (var i = 0; i < TargetList.Length; i++)
         {
             if (TargetList[i].tag.Contains("GoodGuy"))
             {
-                index++;
+                goodGuys++;
             }
             else if (TargetList[i].tag.Contains("BadGuy"))
             {
-                num++;
+                badGuys++;
             }
         }
         if (MaxSimultaneousBadGuys > 0)
         {
-            if (num <= MaxSimultaneousBadGuys)
+            if (badGuys <= MaxSimultaneousBadGuys)
             {
-                flag = true;
+                badGuysValid = true;
             }
         }
         else if (MaxSimultaneousBadGuys == 0)
         {
-            flag = true;
+            badGuysValid = true;
         }
-        if (index <= MaxSimultaneousGoodGuys)
+        if (goodGuys <= MaxSimultaneousGoodGuys)
         {
-            flag2 = true;
+            goodGuysValid = true;
         }
         else
         {
-            flag2 = false;
+            goodGuysValid = false;
         }
-        if (flag && flag2 != false)
+        if (badGuysValid && goodGuysValid)
         {
             result = true;
         }
@@ -722,41 +695,40 @@ public class TargetSeeder : MonoBehaviour
     /// </summary>
     public virtual String[] SeedAnchors(int TargetAmmount)
     {
-        String[] text = null;
-        text = new String[TargetAmmount];
-        var flag = false;
+        String[] selected = new String[TargetAmmount];
+        var isNew = false;
         for (var i = 0; i < TargetAmmount; i++)
         {
-            var num = UnityEngine.Random.Range(0, Anchors.Length);
-            flag = this.ValidateAnchors(text, this.Anchors[num]);
-            if (flag)
+            var pick = UnityEngine.Random.Range(0, Anchors.Length);
+            isNew = this.ValidateAnchors(selected, this.Anchors[pick]);
+            if (isNew)
             {
-                text[i] = this.Anchors[num];
+                selected[i] = this.Anchors[pick];
             }
             else
             {
-                while (!flag)
+                while (!isNew)
                 {
-                    num = UnityEngine.Random.Range(0, Anchors.Length);
-                    flag = this.ValidateAnchors(text, this.Anchors[num]);
+                    pick = UnityEngine.Random.Range(0, Anchors.Length);
+                    isNew = this.ValidateAnchors(selected, this.Anchors[pick]);
                 }
-                text[i] = this.Anchors[num];
+                selected[i] = this.Anchors[pick];
             }
         }
-        return text;
+        return selected;
     }
 
     public virtual Boolean ValidateAnchors(string[] SelectedAnchors, string item)
     {
-        var flag = true;
-        for (var num = 0; num < SelectedAnchors.Length; num++)
+        var isNew = true;
+        for (var i = 0; i < SelectedAnchors.Length; i++)
         {
-            if (SelectedAnchors[num] == item)
+            if (SelectedAnchors[i] == item)
             {
-                flag = false;
+                isNew = false;
                 break;
             }
         }
-        return flag;
+        return isNew;
     }
 }
