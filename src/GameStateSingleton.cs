@@ -147,14 +147,12 @@ public class GameStateSingleton
 	}
 
     public DifficultyParams difficultyData {
-        // The getter also assigns the property to itself through its own getter, which recurses on
-        // every read.
-        get { return difficultyData = _difficultyData; }
+        get { return _difficultyData; }
         set { _difficultyData = value; }
     }
 
     public DifficultyTypes.Difficulty currentDifficultyLevel {
-        get { return currentDifficultyLevel = _currentDifficultyLevel; }
+        get { return _currentDifficultyLevel; }
         set { _currentDifficultyLevel = value; }
     }
 
