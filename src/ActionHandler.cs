@@ -38,7 +38,7 @@ public class ActionHandler : MonoBehaviour
 	{
 		canKill = true;
 		source = this.gameObject;
-		SourceTag = source.gameObject.tag;
+		SourceTag = source.tag;
 		
 		// The starting texture name is the baseline for telling later whether the sheep's texture
 		// was swapped during its life.
@@ -160,8 +160,7 @@ public class ActionHandler : MonoBehaviour
 	          if (canProcessTouch)
 	          {
 	              Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(i).position);
-	              RaycastHit[] hits;
-	              hits = Physics.RaycastAll(ray);
+	              RaycastHit[] hits = Physics.RaycastAll(ray);
 	
 	              for (int j = 0; j < hits.Length; j++)
 	              {
@@ -171,12 +170,12 @@ public class ActionHandler : MonoBehaviour
 	                    // would all react to one tap.
 	                    if (hit.collider.gameObject.name == source.name && (bool) canKill)
 	                    {
-							if (source.gameObject.tag.Contains("BadGuy"))
+							if (source.tag.Contains("BadGuy"))
 							{
 								((GunShot)GameObject.Find("MouseHitCatcher").GetComponent(typeof(GunShot))).StartCoroutine(((GunShot)GameObject.Find("MouseHitCatcher").GetComponent(typeof(GunShot))).DoGunShot(Input.GetTouch(i).position.x));
 							}
 							
-							if (source.gameObject.tag.Contains("GoodGuy"))
+							if (source.tag.Contains("GoodGuy"))
 							{
 							}
 							else
@@ -191,7 +190,7 @@ public class ActionHandler : MonoBehaviour
 								}
 							}
 							
-							if (source.gameObject.tag.Contains("BadGuy"))
+							if (source.tag.Contains("BadGuy"))
 							{
 								
 								if (tapCount == shotsToKill)
@@ -199,13 +198,13 @@ public class ActionHandler : MonoBehaviour
 									// Position, rotation and local position are read before
 									// Destroy so the replacement object spawns where the wolf
 									// stood.
-									Vector3 tmpPos2 = source.gameObject.transform.position;
-									Quaternion tmpRot = source.gameObject.transform.rotation;
-									Vector3 tmpLocalPos = source.gameObject.transform.localPosition;
+									Vector3 tmpPos2 = source.transform.position;
+									Quaternion tmpRot = source.transform.rotation;
+									Vector3 tmpLocalPos = source.transform.localPosition;
 									GameObject.Destroy(source);
 									ClonedDestination = (GameObject) Instantiate(destination, tmpPos2, tmpRot);
-									ClonedDestination.gameObject.transform.position = tmpPos2;
-									ClonedDestination.gameObject.transform.localPosition = tmpLocalPos;
+									ClonedDestination.transform.position = tmpPos2;
+									ClonedDestination.transform.localPosition = tmpLocalPos;
 									DoWolfSmoke();
 								}
 							}
@@ -233,14 +232,14 @@ public class ActionHandler : MonoBehaviour
 	/// </summary>
 	public virtual void OnMouseDown()
 	{
-		if (source.gameObject.tag.Contains("BadGuy"))
+		if (source.tag.Contains("BadGuy"))
 		{
 			((GunShot)GameObject.Find("MouseHitCatcher").GetComponent(typeof(GunShot))).StartCoroutine(((GunShot)GameObject.Find("MouseHitCatcher").GetComponent(typeof(GunShot))).DoGunShot(Input.mousePosition.x));
 		}
 		
 		if ((bool) canKill)
 		{
-			if (source.gameObject.tag.Contains("GoodGuy"))
+			if (source.tag.Contains("GoodGuy"))
 			{
 			}
 			else
@@ -253,18 +252,18 @@ public class ActionHandler : MonoBehaviour
 				}
 			}
 			
-			if (source.gameObject.tag.Contains("BadGuy"))
+			if (source.tag.Contains("BadGuy"))
 			{
 			
 			if (tapCount == shotsToKill)
 			{
-				Vector3 tmpPos2 = source.gameObject.transform.position;
-				Quaternion tmpRot = source.gameObject.transform.rotation;
-				Vector3 tmpLocalPos = source.gameObject.transform.localPosition;
+				Vector3 tmpPos2 = source.transform.position;
+				Quaternion tmpRot = source.transform.rotation;
+				Vector3 tmpLocalPos = source.transform.localPosition;
 				GameObject.Destroy(source);
 				ClonedDestination = (GameObject) Instantiate(destination, tmpPos2, tmpRot);
-				ClonedDestination.gameObject.transform.position = tmpPos2;
-				ClonedDestination.gameObject.transform.localPosition = tmpLocalPos;
+				ClonedDestination.transform.position = tmpPos2;
+				ClonedDestination.transform.localPosition = tmpLocalPos;
 				DoWolfSmoke();
 			}
 			}

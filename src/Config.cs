@@ -75,7 +75,7 @@ public class Config : MonoBehaviour {
 		for (int i = 1; i <= 5; i++) {
 			if (PlayerPrefs.HasKey("Score_" + i)){
 				allscores [i-1] = ParseScoreString (PlayerPrefs.GetString ("Score_" + i, "0"));
-				fullScore [i - 1] = (PlayerPrefs.GetString ("Score_" + i, "0"));
+				fullScore [i - 1] = PlayerPrefs.GetString ("Score_" + i, "0");
 			}	
 		}
 
@@ -181,7 +181,6 @@ public class Config : MonoBehaviour {
 		// Relies on allscores being sorted greatest first by GetScores.
 		int lowestScore_int = allscores[allscores.Length-1];
 		string[] single;
-		string result = string.Empty;
 		
 		foreach(string score_string in fullScore) {
 			// Empty or "0" entries parse as score 0 so they can match a lowest score of zero.
@@ -190,8 +189,7 @@ public class Config : MonoBehaviour {
 				single[0] = "0";
 			} else single = score_string.Split('|');
 			if(int.Parse(single[0]) == lowestScore_int) {
-				result = score_string;
-				return result;
+				return score_string;
 			}
 		}
 		
@@ -206,8 +204,7 @@ public class Config : MonoBehaviour {
 		if(single[0] == string.Empty) {
 			return 0; }
 		
-		int score = int.Parse(single[0].ToString());
-		return score;
+		return int.Parse(single[0]);
 	}
 	
 	private void UpdateWool(int currentWool) {
@@ -320,8 +317,7 @@ public class Config : MonoBehaviour {
 	}
 	
 	public string[] makeArrayFromString(string dataToSplit){
-		string[] dataArray = dataToSplit.Split('|');
-		return dataArray;
+		return dataToSplit.Split('|');
 	}
 
 	private string insertValueOnKey(string valueToInsert, string dataString){
@@ -431,7 +427,7 @@ public class Config : MonoBehaviour {
 		foreach(DictionaryEntry item in itemList) {
 			string[] values = item.Value.ToString().Split('|');
 			if(values[0] == "1") {
-				tmpHash.Add(item.Key, values[3].ToString());
+				tmpHash.Add(item.Key, values[3]);
 			}
 		}
 		
@@ -483,13 +479,11 @@ public class Config : MonoBehaviour {
 	}
 
 	private string[] GetRGBArray(string itemColor) {
-		string[] rgb = itemColor.Split (':');
-		return rgb;
+		return itemColor.Split (':');
 	}
 
 	private string[] ProcessItemData(string itemData){
-		string[] result = itemData.Split('|');
-		return result;
+		return itemData.Split('|');
 	}
 	
 	//query for hash table: http://stackoverflow.com/questions/289/how-do-you-sort-a-dictionary-by-value
@@ -509,12 +503,8 @@ public class Config : MonoBehaviour {
 			    return (x.Value as IComparable)?.CompareTo( y.Value ) ?? 0;
 			} );
 			
-		DictionaryEntry de;
-		de = new DictionaryEntry();
-		
 		// Returns the greatest value; an empty table would throw here.
-		de = sortedList[sortedList.Count - 1];
-		return de;
+		return sortedList[sortedList.Count - 1];
 	}
 	
 	

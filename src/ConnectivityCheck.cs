@@ -7,13 +7,11 @@ public class ConnectivityCheck {
 	/// Only reports that a network route exists, not that a server can be reached.
 	/// </summary>
 	public bool CheckConnection() {
-		bool connected = false;
-		
 		if(Application.internetReachability == NetworkReachability.ReachableViaCarrierDataNetwork || Application.internetReachability ==  NetworkReachability.ReachableViaLocalAreaNetwork)
 			{
-				return connected = true;
+				return true;
 			}
 		
-		return connected = false;
+		return false;
 	}	
 }

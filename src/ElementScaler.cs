@@ -195,8 +195,7 @@ public class ElementScaler : MonoBehaviour
 	
 	private float CalculateAspectRt(float width, float height)
 	{
-		float aspectRatio = width / height;
-		return aspectRatio;
+		return width / height;
 	}
 	
 	private void CalculateScaledPosition(float distancePercentage, GameObject btn, GameObject targetCamera, bool fromLeft)

@@ -17,25 +17,22 @@ public class GameObjectArrayBuilder : MonoBehaviour
 	/// </summary>
 	public virtual GameObject[] MakeObjectArray()
 	{
-		GameObject[] tempArray = null;
 		var objectArraySize = NumberOfBadGuyTypes + NumberOfGoodGuyTypes + NumberOfTargetTypes;
-		tempArray = new GameObject[objectArraySize];
+		GameObject[] tempArray = new GameObject[objectArraySize];
 		
 		int tempCounter = 0;
 		for (var i = 0; i < NumberOfBadGuyTypes; i++)
 		{
 			int incrementNum = i + 1;
-			String testString = BadGuyTarget + string.Empty + incrementNum;			
-			GameObject tempGameObject = GameObject.FindWithTag(testString);
-			tempArray[i] = tempGameObject;
+			String targetTag = BadGuyTarget + string.Empty + incrementNum;
+			tempArray[i] = GameObject.FindWithTag(targetTag);
 		}
 		tempCounter += NumberOfBadGuyTypes;
 		for (var j = 0; j < NumberOfGoodGuyTypes; j++)
 		{
 			int incrementNum = j + 1;
-			String testString2 = GoodGuyTarget + string.Empty + incrementNum;
-			GameObject tempGameObject2 = GameObject.FindWithTag(testString2);			
-			tempArray[j + tempCounter] = tempGameObject2;
+			String targetTag = GoodGuyTarget + string.Empty + incrementNum;
+			tempArray[j + tempCounter] = GameObject.FindWithTag(targetTag);
 		}
 		
 		tempCounter += NumberOfGoodGuyTypes;
@@ -43,9 +40,8 @@ public class GameObjectArrayBuilder : MonoBehaviour
 		for (var k=0; k < NumberOfTargetTypes; k++)
 		{
 			int incrementNum = k + 1;
-			String testString3 = TargetName + string.Empty + incrementNum;
-			GameObject tempGameObject3 = GameObject.FindWithTag(testString3);			
-			tempArray[k + tempCounter] = tempGameObject3;
+			String targetTag = TargetName + string.Empty + incrementNum;
+			tempArray[k + tempCounter] = GameObject.FindWithTag(targetTag);
 		}		
 		
 		return tempArray;

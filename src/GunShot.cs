@@ -54,8 +54,7 @@ public class GunShot : MonoBehaviour
 	
 	public virtual IEnumerator DoRecoil()
 	{
-		ParticleSystem smoke = null;
-		smoke = (ParticleSystem) GunSmokeObject.GetComponent(typeof(ParticleSystem));
+		ParticleSystem smoke = (ParticleSystem) GunSmokeObject.GetComponent(typeof(ParticleSystem));
 		smoke.Play();
 		
 		PlaySound();

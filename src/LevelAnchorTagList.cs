@@ -14,15 +14,14 @@ public class LevelAnchorTagList : MonoBehaviour
 	/// </summary>
 	public virtual String[] MakeAnchorTagList()
 	{
-		int anchorArraySize = default(int);
-		String[] anchorArray = null;
+		int anchorArraySize = 0;
 		
 		for (int i = 0; i < AnchorTypeCount.Length; i++)
 		{
 			anchorArraySize += AnchorTypeCount[i];
 		}
 		
-		anchorArray = new String[anchorArraySize];
+		String[] anchorArray = new String[anchorArraySize];
 		
 		int tmpCounter = 0;
 		for (int j=0; j < AnchorType.Length; j++)
@@ -37,7 +36,7 @@ public class LevelAnchorTagList : MonoBehaviour
 				if (k > 0)
 					tmpCounter++;
 				GameObject tmpAnchor = GameObject.FindWithTag (AnchorType[j] + (k + 1).ToString());
-				anchorArray[tmpCounter] = tmpAnchor.tag.ToString();
+				anchorArray[tmpCounter] = tmpAnchor.tag;
 			}
 		}
 		return anchorArray;

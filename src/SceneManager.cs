@@ -399,9 +399,9 @@ public class SceneManager : MonoBehaviour {
 	
 	private void PlayTheme(bool play){
 		if(play){
-			ThemeSongSource.GetComponent<AudioSource>().Play();
+			ThemeSongSource.Play();
 		}else{
-			ThemeSongSource.GetComponent<AudioSource>().Stop();
+			ThemeSongSource.Stop();
 		}
 	}
 	

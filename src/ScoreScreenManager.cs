@@ -26,9 +26,7 @@ public class ScoreScreenManager : MonoBehaviour {
     /// </summary>
     private string ProcessScoreRow(string row) {
         string[] param = row.Split('|');
-        string outputRow = param[0] + " WOOL  ROUND: " + param[1];
-
-        return outputRow;
+        return param[0] + " WOOL  ROUND: " + param[1];
     }
 
     private string BuildScoreList() {

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using System.Runtime.CompilerServices;
 
 /// <summary>
 /// Touch-driven settings screen: a back button returning to the main menu and a checkbox whose
@@ -45,12 +44,12 @@ public class SettingsMouse : MonoBehaviour
         // the checkbox once rather than every frame.
         if (Input.touchCount > 0)
         {
-            if (btnBackText.HitTest((Vector3)Input.GetTouch(0).position))
+            if (btnBackText.HitTest(Input.GetTouch(0).position))
                 if (Input.GetTouch(0).phase == TouchPhase.Began)
                     DoMainMenu();
 
             // Both hit tests run in the same frame, so a touch over both buttons acts on both.
-            if (btnCheckText.HitTest((Vector3)Input.GetTouch(0).position))
+            if (btnCheckText.HitTest(Input.GetTouch(0).position))
                 if (Input.GetTouch(0).phase == TouchPhase.Began)
                     if (!isChecked)
                     {
@@ -88,30 +87,19 @@ public class SettingsMouse : MonoBehaviour
     /// </summary>
     public virtual void RepositionButtons()
     {
-        var x = 0.54f;
-        var y2 = 11f;
-        var newPosition3 = default(Vector3);
-        newPosition3 = play.transform.position;
-        newPosition3.x = x;
-        play.transform.position = newPosition3;
-        newPosition3 = options.transform.position;
-        newPosition3.x = x;
-        options.transform.position = newPosition3;
-        var y = y2;
-        var hold = btnCheck.transform.position;
-        var x2 = 0f;
-        var hold3 = hold;
-        var hold2 = x2 = y;
-        hold3.x = hold2;
-        var newPosition = hold3;
+        var mainPosX = 0.54f;
+        var settingsPosX = 11f;
+        var newPosition = play.transform.position;
+        newPosition.x = mainPosX;
+        play.transform.position = newPosition;
+        newPosition = options.transform.position;
+        newPosition.x = mainPosX;
+        options.transform.position = newPosition;
+        newPosition = btnCheck.transform.position;
+        newPosition.x = settingsPosX;
         btnCheck.transform.position = newPosition;
-        var x3 = y2;
-        var hold4 = btnBack.transform.position;
-        var z = 0f;
-        var hold5 = hold4;
-        var hold6 = z = x3;
-        hold5.x = hold6;
-        var newPosition2 = hold5;
-        btnBack.transform.position = newPosition2;
+        newPosition = btnBack.transform.position;
+        newPosition.x = settingsPosX;
+        btnBack.transform.position = newPosition;
     }
 }
