@@ -72,7 +72,7 @@ public class Config : MonoBehaviour {
 	}
 	
 	public void GetScores() {
-		for (int i = 1; i <= 5; i++) {
+		for (int i = 1; i <= allscores.Length; i++) {
 			if (PlayerPrefs.HasKey("Score_" + i)){
 				allscores [i-1] = ParseScoreString (PlayerPrefs.GetString ("Score_" + i, "0"));
 				fullScore [i - 1] = PlayerPrefs.GetString ("Score_" + i, "0");
@@ -125,7 +125,7 @@ public class Config : MonoBehaviour {
 	public void printAllScores() {
 		string result = "All Scores: ";
 		
-		for (int i =1; i <= 5; i++) {
+		for (int i =1; i <= fullScore.Length; i++) {
 			result += fullScore[i-1] + " |-| ";
 		}
 		Debug.Log(result);
@@ -140,7 +140,7 @@ public class Config : MonoBehaviour {
 		
 		bool go_to_next = false;
 		string scoreString = score + "|" + round + " (" + difficulty + ")";
-		for (int i = 1; i <= 5; i++) {
+		for (int i = 1; i <= allscores.Length; i++) {
 			// A slot that is missing or holds a zero score is free, so the new score is written
 			// there without comparing.
 			if(ParseScoreString(PlayerPrefs.GetString("Score_" + i, "0")) == 0) {
@@ -155,7 +155,7 @@ public class Config : MonoBehaviour {
 		// All five slots are filled; the entry equal to the lowest score is replaced only when
 		// the new score is greater.
 		if(go_to_next && score > allscores[allscores.Length-1]) {
-			for (int i = 1; i <= 5; i++) {
+			for (int i = 1; i <= allscores.Length; i++) {
 				if(!PlayerPrefs.HasKey("Score_" + i)) {
 					PlayerPrefs.SetString("Score_" + (i), scoreString);
 					break;

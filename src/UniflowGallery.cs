@@ -513,14 +513,14 @@ public class UniflowGallery : MonoBehaviour {
     Transform objectButton = finalObject.transform.FindChild("button");
     // The button is renamed to "button" plus the key, which is the name HideButton looks for.
     objectButton.name = objectButton.name + details.Key.ToString();
-    if (strDetails[0].ToString() == "1") {
+    if (strDetails[0] == "1") {
       HideButton(finalObject, details.Key.ToString());
     }
     string texStringToLoad = string.Empty;
     if (unlockableType == UnlockableTypes.types.Sheep || unlockableType == UnlockableTypes.types.Wolf) {
-      texStringToLoad = strDetails[5].ToString();
+      texStringToLoad = strDetails[5];
     } else {
-      texStringToLoad = strDetails[4].ToString();
+      texStringToLoad = strDetails[4];
     }
 
     Texture background = null;
@@ -541,10 +541,10 @@ public class UniflowGallery : MonoBehaviour {
         nameText.text = details.Key.ToString();
         // Set Wool
         woolText = finalObject.transform.FindChild("ItemWool").GetComponent<TextMesh>();
-        woolText.text = "+ "+strDetails[2].ToString();        
+        woolText.text = "+ "+strDetails[2];        
         // Set Price
         priceText = finalObject.transform.FindChild("ItemPrice").GetComponent<TextMesh>();
-        priceText.text = " "+strDetails[1].ToString();
+        priceText.text = " "+strDetails[1];
         
       break;
       case UnlockableTypes.types.Wolf:
@@ -554,13 +554,13 @@ public class UniflowGallery : MonoBehaviour {
         nameText.text = details.Key.ToString();
         // Set Price
         priceText = finalObject.transform.FindChild("ItemPrice").GetComponent<TextMesh>();
-        priceText.text = " "+strDetails[1].ToString();
+        priceText.text = " "+strDetails[1];
         // Set Shaves
         shavesText = finalObject.transform.FindChild("ItemShot").GetComponent<TextMesh>();
-        shavesText.text = " "+strDetails[3].ToString();
+        shavesText.text = " "+strDetails[3];
         // Set Wool
         woolText = finalObject.transform.FindChild("ItemWool").GetComponent<TextMesh>();
-        woolText.text = "+ "+strDetails[4].ToString();        
+        woolText.text = "+ "+strDetails[4];        
 
         break;
       case UnlockableTypes.types.Ammo:
@@ -570,10 +570,10 @@ public class UniflowGallery : MonoBehaviour {
         nameText.text = details.Key.ToString();
         // Set Price
         priceText = finalObject.transform.FindChild("ItemPrice").GetComponent<TextMesh>();
-        priceText.text = " "+strDetails[1].ToString();
+        priceText.text = " "+strDetails[1];
         // Set Shaves
         shavesText = finalObject.transform.FindChild("ItemPoints").GetComponent<TextMesh>();
-        shavesText.text = "Reduces Shots \n by: "+strDetails[2].ToString();
+        shavesText.text = "Reduces Shots \n by: "+strDetails[2];
         finalObject.transform.FindChild("ItemWool").renderer.enabled = false;
         
         break;
@@ -585,11 +585,11 @@ public class UniflowGallery : MonoBehaviour {
         nameText.text = details.Key.ToString();
         // Set Price
         priceText = finalObject.transform.FindChild("ItemPrice").GetComponent<TextMesh>();
-        priceText.text = " "+strDetails[1].ToString();
+        priceText.text = " "+strDetails[1];
         // Set Shaves
         shavesText = finalObject.transform.FindChild("ItemPoints").GetComponent<TextMesh>();
         // The value is parsed as a fraction and shown as a percentage, so 0.25 shows as 25.
-        shavesText.text = " % More Wool: "+(float.Parse(strDetails[2].ToString(), System.Globalization.CultureInfo.InvariantCulture)*100);
+        shavesText.text = " % More Wool: "+(float.Parse(strDetails[2], System.Globalization.CultureInfo.InvariantCulture)*100);
         finalObject.transform.FindChild("ItemWool").renderer.enabled = false;
 
         break;
