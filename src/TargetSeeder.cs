@@ -577,15 +577,15 @@ public class TargetSeeder : MonoBehaviour
 
     public virtual GameObject RepeatTargetSort(int itemCount, GameObject lastObj, List<GameObject> allItems)
     {
-        var num = 0;
+        var found = false;
         var result = lastObj;
-        while (num == 0)
+        while (!found)
         {
             var index = UnityEngine.Random.Range(0, itemCount);
             result = allItems[index];
             if (!result.name.Contains("Little") && !result.name.Contains("Black"))
             {
-                num = 1;
+                found = true;
                 break;
             }
         }
