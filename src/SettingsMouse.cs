@@ -87,13 +87,13 @@ public class SettingsMouse : MonoBehaviour
     /// </summary>
     public virtual void RepositionButtons()
     {
-        var mainPosX = 0.54f;
+        var mainButtonsPosX = 0.54f;
         var settingsPosX = 11f;
         var newPosition = play.transform.position;
-        newPosition.x = mainPosX;
+        newPosition.x = mainButtonsPosX;
         play.transform.position = newPosition;
         newPosition = options.transform.position;
-        newPosition.x = mainPosX;
+        newPosition.x = mainButtonsPosX;
         options.transform.position = newPosition;
         newPosition = btnCheck.transform.position;
         newPosition.x = settingsPosX;
